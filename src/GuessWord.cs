@@ -93,7 +93,7 @@ public class GuessWord : MonoBehaviour
 
         currentChooseFieldIndex = 0;
         // The soft keyboard sends typed text to InputAnswer on this object by name.
-        KKSDK.CommomUtils.ShowSoftKeyboard(this.name, "InputAnswer");
+        PELRINO.CommomUtils.ShowSoftKeyboard(this.name, "InputAnswer");
     }
 
     private void CreatInputField(int feildNum, int creatNum, bool isTwoLine, bool isUpOrDown)

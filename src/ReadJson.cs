@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using MiniJSON;
-using KKSDK;
+using PELRINO;
 using System;
 using System.Text;
 

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using KKSDK;
+using PELRINO;
 using System;
 using System.Collections;
 using System.Collections.Generic;

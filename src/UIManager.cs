@@ -1238,7 +1238,7 @@ public class UIManager : MonoBehaviour {
         }
         else if (BombNumber > 0 || GoldManager.Instance.goldNum >= 200)
         {
-            StartCoroutine("Timer", RemoteConfig.GoldEnoughGiftItemInterval - refrashTimer);
+            StartCoroutine("Timer", (int)(RemoteConfig.GoldEnoughGiftItemInterval - refrashTimer));
         }
     }
 

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Text;
+using MiniJSON;
+using PELRINO;
+
+/// <summary>
+/// Localized texts by id, from the table StreamingAssets/localization.json ({"ID_X":"text",...}),
+/// loaded on first use.
+/// </summary>
+public class GPLocalizeMgr
+{
+    const string TableFile = "localization.json";
+
+    static GPLocalizeMgr _instance;
+
+    public static GPLocalizeMgr instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GPLocalizeMgr();
+            }
+            return _instance;
+        }
+    }
+
+    Dictionary<string, object> table;
+
+    GPLocalizeMgr()
+    {
+        byte[] data = UnityTools.LoadStreamingAssetFile(TableFile);
+        table = Json.Deserialize(Encoding.UTF8.GetString(data)) as Dictionary<string, object>;
+    }
+
+    /// <summary>
+    /// An id missing from the table comes back as it is.
+    /// </summary>
+    public string GetLocalizedValue(string id)
+    {
+        object value;
+        if (table != null && table.TryGetValue(id, out value) && value != null)
+        {
+            return value.ToString();
+        }
+        return id;
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in for the NatCorder-based screen recorder: "recording" ends in a small placeholder video
+// file at outputPath (in the temporary cache folder).
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+public class VideoCaptureManagerNatCoder : MonoBehaviour
+{
+    public enum RecordVideoType
+    {
+        Normal,
+        ShareSave,
+        ShareIns,
+        ShareMore
+    }
+
+    // Raised when a recording has been written to outputPath.
+    public static Action videoCaptureCompleteHandler;
+
+    public string outputPath;
+
+    public Camera arCamera;
+
+    public RecordVideoType recordVideoType;
+
+    bool recording;
+    string modelName;
+
+    public void StartRecordVideo(string modelName, bool isAR, RecordVideoType type)
+    {
+        recordVideoType = type;
+        this.modelName = modelName;
+        outputPath = Path.Combine(Application.temporaryCachePath, modelName + ".mp4");
+        recording = true;
+        Debug.Log("Recorder: recording " + modelName + (isAR ? " (AR)" : ""));
+    }
+
+    // Without a recording under way (no permission) nothing is written.
+    public void StopRecordVideo()
+    {
+        if (!recording)
+        {
+            return;
+        }
+        recording = false;
+        Directory.CreateDirectory(Path.GetDirectoryName(outputPath));
+        File.WriteAllBytes(outputPath, Encoding.ASCII.GetBytes("placeholder video of " + modelName + "\n"));
+        Debug.Log("Recorder: video written to " + outputPath);
+        if (videoCaptureCompleteHandler != null)
+        {
+            videoCaptureCompleteHandler();
+        }
+    }
+}
