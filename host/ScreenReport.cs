@@ -1,9 +1,12 @@
 // What the screen shows, one item a line between "--- screen ---" and "---":
 //   text NAME: TEXT       a shown text (NAME is "Button/Text" for a text on a button)
 //   button NAME [(off)]   a shown button; (off) when it does not take taps
+//   image NAME            a shown image that is neither a button nor a text (a tutorial hand, a loading mark)
 //   piece N at X,Y        a numbered piece of the bar, at its screen point
 //   number N at X,Y       a number decal on the model's face, at its screen point
+//   border                the border around the model (shown while orbiting) is visible
 //   keyboard              the soft keyboard is up
+//   clipboard TEXT        the text last copied to the device's clipboard
 // Screen points are pixels from the bottom-left corner.
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -40,15 +43,28 @@ namespace Host
                 {
                     System.Console.WriteLine("button " + go.name + (button.enabled && button.interactable ? string.Empty : " (off)"));
                 }
+                if (image != null && button == null && text == null && image.enabled && image.color.a > 0f && Shown(go.transform))
+                {
+                    System.Console.WriteLine("image " + go.name);
+                }
                 TextMesh decal = go.GetComponent<TextMesh>();
                 if (decal != null && camera != null && !string.IsNullOrEmpty(decal.text))
                 {
                     PrintDecal(decal, camera);
                 }
+                BorderRenderer border = go.GetComponent<BorderRenderer>();
+                if (border != null && border.enabled && border.alpha > 0f)
+                {
+                    System.Console.WriteLine("border");
+                }
             }
             if (PELRINO.CommomUtils.keyboardObject != null)
             {
                 System.Console.WriteLine("keyboard");
+            }
+            if (PELRINO.CommomUtils.clipboard != null)
+            {
+                System.Console.WriteLine("clipboard " + PELRINO.CommomUtils.clipboard);
             }
             System.Console.WriteLine("---");
         }

@@ -25,6 +25,11 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        isPlaying = PlayerPrefs.GetInt("MusicOn", 1) == 1;
+        bool play = PlayerPrefs.GetInt("MusicOn", 1) == 1;
+        if (play != isPlaying)
+        {
+            Debug.Log(play ? "Audio: music plays" : "Audio: music stops");
+        }
+        isPlaying = play;
     }
 }

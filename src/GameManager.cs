@@ -1017,11 +1017,15 @@ public class GameManager : MonoBehaviour
         {
             dataModel.RemoveNumberDecal(mainGameObject.transform, uiManager.bottomBar.transform.GetChild(i).GetComponent<MovePolygon>().faceID);
         }
-        // FinishPlaceCallback runs once per face, so the completion branch fires when
-        // remainFaceCount reaches 0 inside this loop. That happens while isGuessRoutine is still
-        // true, which selects the longer camera and ad delays.
+        // FinishPlaceCallback runs once per face not yet painted, so the completion branch fires
+        // when remainFaceCount reaches 0 inside this loop. That happens while isGuessRoutine is
+        // still true, which selects the longer camera and ad delays.
         for (int i = bottomStartId; i < dataModel.totalFaceCount; i++)
         {
+            if (paintedFaces.Contains(i))
+            {
+                continue;
+            }
             dataModel.FadeInFaceEffect(i, i + 1, i * intervalsTime, PolyDataModel.correctColor, false);
             paintedFaces.Add(i);
             dataModel.remainFaceCount--;

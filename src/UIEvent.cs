@@ -56,10 +56,12 @@ public class UIEvent : MonoBehaviour
     /// </summary>
     public void SaveShouldShowOnePurchaseButton()
     {
-        // The first showing's countdown runs from this saved start time (TimerCount.RemainingTime).
+        // The first showing's countdown runs from this saved start time (TimerCount.RemainingTime),
+        // kept with its date and fractions of a second so the countdown starts at 48 hours and
+        // goes on across days.
         if (!PlayerPrefs.HasKey("CountTime"))
         {
-            PlayerPrefs.SetString("CountTime", DateTime.Now.ToShortTimeString());
+            PlayerPrefs.SetString("CountTime", DateTime.Now.ToString("o"));
             PlayerPrefs.Save();
         }
         // The countdown is set before the button shows: its timer label hides the button while

@@ -1,40 +1,32 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
 
-// Runs the game in the host program, as a player would: a fresh data folder, commands on standard
-// input, and what the host printed.
+// Plays the game in the host program, as a player would: its own process with a fresh data folder,
+// commands on standard input, and what the host prints.
 public class HostRun
 {
+    public const string TutorialsDone = "\"Tutorial1HasConplate\":1,\"Tutorial2HasConplate\":1";
+
     public string Data;
-    public string Output;
+    readonly Process process;
+    readonly StringBuilder output = new StringBuilder();
+    readonly BlockingCollection<string> lines = new BlockingCollection<string>();
 
-    public HostRun(bool tutorialsDone = true)
+    // ints, strings: PlayerPrefs ints and strings saved before the start, as JSON members.
+    // data: an existing data folder to start on as it is (a restart), instead of a fresh one.
+    public HostRun(string ints = TutorialsDone, string options = "", string strings = "", string data = null)
     {
-        Data = Path.Combine(Path.GetTempPath(), "lowpoly-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Data);
-        if (tutorialsDone)
+        Data = data ?? Path.Combine(Path.GetTempPath(), "lowpoly-test-" + Guid.NewGuid().ToString("N"));
+        if (data == null)
         {
-            System.IO.File.WriteAllText(Path.Combine(Data, "playerprefs.json"),
-                "{\"ints\":{\"Tutorial1HasConplate\":1,\"Tutorial2HasConplate\":1},\"floats\":{},\"strings\":{}}");
+            Directory.CreateDirectory(Data);
+            System.IO.File.WriteAllText(Path.Combine(Data, "playerprefs.json"), "{\"ints\":{" + ints + "},\"floats\":{},\"strings\":{" + strings + "}}");
         }
-    }
-
-    public static string Repo
-    {
-        get
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "StreamingAssets")))
-            {
-                dir = dir.Parent;
-            }
-            return dir.FullName;
-        }
-    }
-
-    public string Run(string commands, string options = "")
-    {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --data \"" + Data + "\" " + options)
         {
             RedirectStandardInput = true,
@@ -42,25 +34,119 @@ public class HostRun
             RedirectStandardError = true,
             WorkingDirectory = Repo,
         };
-        using (var process = Process.Start(start))
-        {
-            var error = process.StandardError.ReadToEndAsync();
-            process.StandardInput.Write(commands.Replace(";", "\n") + "\n");
-            process.StandardInput.Close();
-            Output = process.StandardOutput.ReadToEnd() + error.Result;
-            process.WaitForExit();
-        }
-        return Output;
+        process = Process.Start(start);
+        process.OutputDataReceived += (sender, e) => Add(e.Data);
+        process.ErrorDataReceived += (sender, e) => Add(e.Data);
+        process.BeginOutputReadLine();
+        process.BeginErrorReadLine();
     }
 
-    // The lines of the last `screen` the commands asked for.
-    public string LastScreen
+    void Add(string line)
+    {
+        if (line == null)
+        {
+            return;
+        }
+        lock (output)
+        {
+            output.AppendLine(line);
+        }
+        lines.Add(line);
+    }
+
+    public static string Repo
     {
         get
         {
-            int start = Output.LastIndexOf("--- screen ---", StringComparison.Ordinal);
-            int end = Output.IndexOf("\n---", start + 5, StringComparison.Ordinal);
-            return Output.Substring(start, end - start);
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "StreamingAssets")))
+            {
+                dir = dir.Parent;
+            }
+            // Built outside the repo (--artifacts-path): the repo this file was compiled from.
+            return dir != null ? dir.FullName : Path.GetDirectoryName(Path.GetDirectoryName(SourceFile()));
+        }
+    }
+
+    static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "")
+    {
+        return path;
+    }
+
+    // Commands separated by ';'.
+    public void Send(string commands)
+    {
+        process.StandardInput.Write(commands.Replace(";", "\n") + "\n");
+        process.StandardInput.Flush();
+    }
+
+    // Sends `screen` and returns what it printed, between its marker lines.
+    public string Screen()
+    {
+        Send("screen");
+        var sb = new StringBuilder();
+        bool inside = false;
+        while (true)
+        {
+            string line;
+            if (!lines.TryTake(out line, TimeSpan.FromSeconds(60)))
+            {
+                throw new TimeoutException("no screen: " + Output);
+            }
+            if (line == "--- screen ---")
+            {
+                inside = true;
+            }
+            else if (inside && line == "---")
+            {
+                return sb.ToString();
+            }
+            else if (inside)
+            {
+                sb.AppendLine(line);
+            }
+        }
+    }
+
+    // The screen position of an item such as "piece 3" or "number 3" in a screen's lines.
+    public static (int x, int y) At(string screen, string item)
+    {
+        var m = Regex.Match(screen, "^" + item + " at (-?\\d+),(-?\\d+)", RegexOptions.Multiline);
+        Assert.True(m.Success, item + " not on screen:\n" + screen);
+        return (int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value));
+    }
+
+    // Drags what is shown at one screen point to another: up out of the bar first, then across.
+    public void Drag((int x, int y) from, (int x, int y) to)
+    {
+        Send("touch " + from.x + " " + from.y + ";move " + from.x + " " + (from.y + 100) + ";move " + (from.x + to.x) / 2 + " " + (from.y + to.y) / 2
+            + ";move " + to.x + " " + to.y + ";wait 0.2;release;wait 1");
+    }
+
+    // Places the piece with this number on its face, as shown on the current screen.
+    public void Place(int number)
+    {
+        string screen = Screen();
+        Drag(At(screen, "piece " + number), At(screen, "number " + number));
+    }
+
+    // Ends the input and waits for the host to exit; returns all it printed.
+    public string Finish()
+    {
+        process.StandardInput.Close();
+        process.WaitForExit();
+        process.WaitForExit(1000);
+        return Output;
+    }
+
+    public string Output
+    {
+        get
+        {
+            lock (output)
+            {
+                return output.ToString();
+            }
         }
     }
 

@@ -7,11 +7,43 @@ public class StartTests
     public void Job01_SplashThenGalleryWithOneItemPerModel()
     {
         var game = new HostRun();
-        game.Run("wait 1;screen;wait 2;screen");
-        Assert.DoesNotContain("Item_1", game.Output.Substring(0, game.Output.IndexOf("\n---")));
-        Assert.Contains("button Item_1", game.LastScreen);
-        Assert.Contains("button Item_2", game.LastScreen);
-        Assert.DoesNotContain("Item_3", game.LastScreen);
+        game.Send("wait 1");
+        Assert.DoesNotContain("Item_1", game.Screen());
+        game.Send("wait 2");
+        string screen = game.Screen();
+        Assert.Contains("button Item_1", screen);
+        Assert.Contains("button Item_2", screen);
+        Assert.DoesNotContain("Item_3", screen);
         Assert.True(File.Exists(game.File("Models/update_190411")));
+        game.Finish();
+    }
+
+    [Fact]
+    public void Job02_OpenModelOffersTenPiecesAndShowsTheirNumbers()
+    {
+        var game = new HostRun();
+        game.Send("wait 3;click Item_1;wait 3");
+        string screen = game.Screen();
+        Assert.Contains("text OKBtn/ProgressText: 0%", screen);
+        Assert.Contains("piece 1 at", screen);
+        for (int i = 1; i <= 10; i++)
+        {
+            Assert.Contains("number " + i + " at", screen);
+        }
+        Assert.DoesNotContain("number 11 at", screen);
+        game.Finish();
+    }
+
+    [Fact]
+    public void Job03_PlacedPieceRaisesProgress()
+    {
+        var game = new HostRun();
+        game.Send("wait 3;click Item_1;wait 3");
+        game.Place(1);
+        string screen = game.Screen();
+        Assert.Contains("text OKBtn/ProgressText: 5%", screen);
+        Assert.DoesNotContain("piece 1 at", screen);
+        Assert.DoesNotContain("number 1 at", screen);
+        game.Finish();
     }
 }
