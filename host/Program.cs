@@ -35,7 +35,6 @@ namespace Host
             dataDir = Path.GetFullPath(dataDir);
             Application.persistentDataPath = dataDir;
             Application.temporaryCachePath = Path.Combine(dataDir, "cache");
-            Application.dataPath = System.AppContext.BaseDirectory;
             Application.streamingAssetsPath = FindStreamingAssets();
             Directory.CreateDirectory(Application.persistentDataPath);
             Directory.CreateDirectory(Application.temporaryCachePath);
@@ -48,15 +47,10 @@ namespace Host
             while ((line = System.Console.ReadLine()) != null)
             {
                 line = line.Trim();
-                if (line.Length == 0 || line.StartsWith("#"))
+                if (line.Length > 0)
                 {
-                    continue;
+                    Run(line);
                 }
-                if (line == "quit")
-                {
-                    break;
-                }
-                Run(line);
             }
             Engine.ApplicationQuit();
             return 0;

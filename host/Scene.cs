@@ -36,11 +36,9 @@ namespace Host
             Camera camera = cameraObject.AddComponent<Camera>();
             camera.orthographicSize = 6.4f;
             cameraObject.AddComponent<TBOrbit>();
-            TBPinchZoom pinchZoom = cameraObject.AddComponent<TBPinchZoom>();
+            cameraObject.AddComponent<TBPinchZoom>();
 
-            GameObject background = Node("Background", cameraObject.transform);
-            background.transform.localPosition = new Vector3(0f, 0f, 50f);
-            background.AddComponent<LayoutBackground>();
+            Node("Background", cameraObject.transform).AddComponent<LayoutBackground>();
 
             GameObject logo = Node("Logo", cameraObject.transform);
             logo.transform.localPosition = new Vector3(0f, 5.6f, 5f);
@@ -72,11 +70,9 @@ namespace Host
             Text tipNumber = Label("TipNumberText", bombButton.transform, 60f, 60f);
             Image bombSchedule = Picture("BombSchedule", bombButton.transform, 0f, -90f, 200f, 20f);
 
-            GameObject resetCamera = UI("ResetCamera", world.transform, -491f, 440f, 160f, 160f);
-            resetCamera.AddComponent<Image>();
-            Button resetCameraButton = resetCamera.AddComponent<Button>();
-            resetCamera.AddComponent<Animator>();
-            resetCamera.SetActive(false);
+            Button resetCameraButton = Btn("ResetCamera", world.transform, -491f, 440f);
+            resetCameraButton.gameObject.AddComponent<Animator>();
+            resetCameraButton.gameObject.SetActive(false);
 
             // Screen-space canvases.
             GameObject splashCanvas = ScreenCanvas("SplashCanvas", r, true);
@@ -90,7 +86,7 @@ namespace Host
             // The full-screen fader.
             FaderControl fade = fadeCanvas.AddComponent<FaderControl>();
             GameObject fader = UI("Fader", fadeCanvas.transform, 0f, 0f, ScreenWidth, ScreenHeight);
-            fader.AddComponent<Image>().color = Color.black;
+            fader.AddComponent<Image>();
             fade.fader = fader.AddComponent<CanvasGroup>();
             fade.fader.alpha = 0f;
 
@@ -113,7 +109,6 @@ namespace Host
             Image rewardGuessSchedule = Picture("RewardGuessSchedule", rewardGuessButton.transform, 0f, 0f, 160f, 160f);
             Button goldBoxButton = Btn("GoldBoxBtn", panel.transform, -480f, 480f);
             GameObject goldBoxEffect = Node("GoldBoxEffect", goldBoxButton.transform);
-            goldBoxEffect.AddComponent<RectTransform>();
             goldBoxEffect.SetActive(false);
             Image tutorialButton = Picture("TutorialBtn", panel.transform, 480f, 980f, 120f, 120f);
             tutorialButton.gameObject.SetActive(false);
@@ -154,7 +149,6 @@ namespace Host
             Label("TimerText", timer.transform, 0f, 0f).gameObject.AddComponent<ShowTimerCountTime>().isLimitedTimeOffer = true;
 
             GameObject iapPanel = UI("IapPanel", commonCanvas.transform, 0f, 0f, ScreenWidth, ScreenHeight);
-            iapPanel.AddComponent<Image>();
             Text iapGold = Label("IapGoldText", iapPanel.transform, 0f, 800f);
             Label("UnlockText", iapPanel.transform, 0f, 0f).gameObject.AddComponent<RichTextUnlockTemplateWithGem>();
             Btn("IapCloseBtn", iapPanel.transform, 520f, 980f).onClick.AddListener(() => iapPanel.SetActive(false));
@@ -177,22 +171,20 @@ namespace Host
             // Effects: a particle system on each effect's root (its duration is read).
             GameObject effects = Node("EffectManager", r);
             EffectManager effectManager = effects.AddComponent<EffectManager>();
-            effectManager.effect0 = Effect("Effect0", effects.transform, new Vector3(0f, 0f, 0f), 2f);
-            effectManager.effect1 = Effect("Effect1", effects.transform, new Vector3(0f, 3f, 0f), 2f);
-            effectManager.effect2 = Effect("Effect2", effects.transform, new Vector3(0f, 3f, 0f), 2f);
-            effectManager.effect_AddGold = Effect("AddGoldEffect", effects.transform, new Vector3(-3f, 5f, 0f), 1.5f);
-            effectManager.effect_FullCapacity = Effect("FullCapacityEffect", effects.transform, new Vector3(2.8f, -4.5f, 0f), 1.5f);
-            effectManager.effect_UseBomb = Effect("UseBombEffect", effects.transform, new Vector3(0f, 0f, 0f), 1.5f);
-            effectManager.effect_PaintComplate = Effect("PaintComplateEffect", effects.transform, new Vector3(0f, 0f, 0f), 3f);
+            effectManager.effect0 = Effect("Effect0", effects.transform, 2f);
+            effectManager.effect1 = Effect("Effect1", effects.transform, 2f);
+            effectManager.effect2 = Effect("Effect2", effects.transform, 2f);
+            effectManager.effect_AddGold = Effect("AddGoldEffect", effects.transform, 1.5f);
+            effectManager.effect_FullCapacity = Effect("FullCapacityEffect", effects.transform, 1.5f);
+            effectManager.effect_UseBomb = Effect("UseBombEffect", effects.transform, 1.5f);
+            effectManager.effect_PaintComplate = Effect("PaintComplateEffect", effects.transform, 3f);
 
             // Devices: recorder, AR.
             VideoCaptureManagerNatCoder recorder = Node("VideoCaptureManager", r).AddComponent<VideoCaptureManagerNatCoder>();
             GameObject ar = Node("ARConfig", r);
             ARConfig arConfig = ar.AddComponent<ARConfig>();
             arConfig.arManager = ar.AddComponent<ARManager>();
-            GameObject arCameraObject = Node("AR Camera", ar.transform);
-            arConfig.arManager.arCamera = arCameraObject.AddComponent<Camera>();
-            arConfig.arManager.arCamera.enabled = false;
+            arConfig.arManager.arCamera = Node("AR Camera", ar.transform).AddComponent<Camera>();
 
             NativeManager nativeManager = Node("NativeManager", r).AddComponent<NativeManager>();
             nativeManager.gridViewDemo = gridView;
@@ -216,7 +208,6 @@ namespace Host
             gameManagerObject.AddComponent<PolyDataModel>();
             GestureManager gestureManager = gameManagerObject.AddComponent<GestureManager>();
             gameManagerObject.AddComponent<FingerGestures>();
-            gestureManager.tbPinchZoom = pinchZoom;
 
             gameManager.gestureManager = gestureManager;
             gameManager.uiManager = uiManager;
@@ -230,8 +221,8 @@ namespace Host
             gameManager.debugPanel = debugPanel;
 
             uiManager.fade = fade;
-            uiManager.mainCanvas = mainCanvas.GetComponent<CanvasGroup>();
-            uiManager.shareCanvas = shareCanvas.GetComponent<CanvasGroup>();
+            uiManager.mainCanvas = mainCanvas.AddComponent<CanvasGroup>();
+            uiManager.shareCanvas = shareCanvas.AddComponent<CanvasGroup>();
             uiManager.worldCanvas = worldGroup;
             uiManager.numberPrefab = NumberPrefab();
             uiManager.backBtn = backButton;
@@ -328,16 +319,14 @@ namespace Host
 
         static GameObject GoldIconPrefab()
         {
-            GameObject icon = Prefab("GoldIcon");
-            icon.AddComponent<RectTransform>().sizeDelta = new Vector2(60f, 60f);
+            GameObject icon = Prefab("GoldIcon", 60f, 60f);
             icon.AddComponent<Image>();
             return icon;
         }
 
         static GameObject ItemPrefab()
         {
-            GameObject item = Prefab("Item");
-            item.AddComponent<RectTransform>().sizeDelta = new Vector2(560f, 560f);
+            GameObject item = Prefab("Item", 560f, 560f);
             item.AddComponent<Image>();
             item.AddComponent<Button>();
             Picture("Thumbnail", item.transform, 0f, 40f, 480f, 480f);
@@ -348,9 +337,7 @@ namespace Host
         // The gold box: how full it is and how many ads empty it; watching an ad is its OK button.
         static GameObject GoldBoxPanelPrefab(GameObject goldIconPre)
         {
-            GameObject panel = Prefab("GoldBoxPanel");
-            panel.AddComponent<RectTransform>().sizeDelta = new Vector2(1000f, 1000f);
-            panel.AddComponent<Image>();
+            GameObject panel = Prefab("GoldBoxPanel", 1000f, 1000f);
             Button close = Btn("GoldBoxCloseBtn", panel.transform, 420f, 420f);
             GoldCoinBoxUIManager boxUI = panel.AddComponent<GoldCoinBoxUIManager>();
             boxUI.goldNumberSchedule_Slider = UI("GoldBoxSlider", panel.transform, 0f, 100f, 800f, 60f).AddComponent<Slider>();
@@ -371,9 +358,7 @@ namespace Host
         // letter goes under "Boxes", 1000 wide.
         static GameObject GuessPanelPrefab()
         {
-            GameObject panel = Prefab("GuessPanel");
-            panel.AddComponent<RectTransform>().sizeDelta = new Vector2(1100f, 900f);
-            panel.AddComponent<Image>();
+            GameObject panel = Prefab("GuessPanel", 1100f, 900f);
             Button close = Btn("GuessCloseBtn", panel.transform, 470f, 370f);
             GameObject boxes = UI("Boxes", panel.transform, 0f, 100f, 1000f, 400f);
             Animator boxesAnimator = boxes.AddComponent<Animator>();
@@ -381,7 +366,7 @@ namespace Host
             Animator checkAnimator = check.gameObject.AddComponent<Animator>();
             GameObject excellent = Label("ExcellentText", panel.transform, 0f, 350f, "Excellent!").gameObject;
             excellent.SetActive(false);
-            GameObject effect = Effect("GuessEffect", panel.transform, Vector3.zero, 1.5f);
+            GameObject effect = Effect("GuessEffect", panel.transform, 1.5f);
 
             GuessWord guessWord = panel.AddComponent<GuessWord>();
             guessWord.inputFieldPre = InputFieldPrefab();
@@ -402,29 +387,28 @@ namespace Host
 
         static GameObject InputFieldPrefab()
         {
-            GameObject field = Prefab("InputField");
-            field.AddComponent<RectTransform>().sizeDelta = new Vector2(135f, 135f);
+            GameObject field = Prefab("InputField", 135f, 135f);
             field.AddComponent<Image>();
             Label("Text", field.transform, 0f, 0f);
             return field;
         }
 
-        // A tutorial panel: a CanvasGroup (the tutorial fades it) and its message.
-        static GameObject TutorialPanel(string name, string message)
+        // A tutorial panel: a CanvasGroup (the tutorial fades it) and, when given, its message.
+        static GameObject TutorialPanel(string name, string message = null)
         {
-            GameObject panel = Prefab(name);
-            panel.AddComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenHeight);
+            GameObject panel = Prefab(name, ScreenWidth, ScreenHeight);
             panel.AddComponent<CanvasGroup>();
-            Label(name + "Text", panel.transform, 0f, 300f, message);
+            if (message != null)
+            {
+                Label(name + "Text", panel.transform, 0f, 300f, message);
+            }
             return panel;
         }
 
         // The card: its animator at child 0/0.
         static GameObject StartCardPrefab()
         {
-            GameObject panel = Prefab("StartCard");
-            panel.AddComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenHeight);
-            panel.AddComponent<CanvasGroup>();
+            GameObject panel = TutorialPanel("StartCard");
             GameObject card = UI("Card", panel.transform, 0f, 0f, 600f, 800f);
             GameObject cardImage = UI("CardImage", card.transform, 0f, 0f, 600f, 800f);
             cardImage.AddComponent<Image>();
@@ -436,9 +420,7 @@ namespace Host
         // The gift: the bomb that flies to the bomb button at child 0/1.
         static GameObject GiftBombPrefab()
         {
-            GameObject panel = Prefab("GiftBomb");
-            panel.AddComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenHeight);
-            panel.AddComponent<CanvasGroup>();
+            GameObject panel = TutorialPanel("GiftBomb");
             GameObject content = UI("Content", panel.transform, 0f, 0f, 800f, 800f);
             Label("GiftBombText", content.transform, 0f, 300f, "A gift for you: a bomb!");
             Picture("FlyBomb", content.transform, 0f, 0f, 200f, 200f);
@@ -448,9 +430,7 @@ namespace Host
         // The answer tip: the answer's text at child 0/1.
         static GameObject TipInputAnswerPrefab()
         {
-            GameObject panel = Prefab("TipInputAnswer");
-            panel.AddComponent<RectTransform>().sizeDelta = new Vector2(ScreenWidth, ScreenHeight);
-            panel.AddComponent<CanvasGroup>();
+            GameObject panel = TutorialPanel("TipInputAnswer");
             GameObject content = UI("Content", panel.transform, 0f, 700f, 1000f, 300f);
             Label("TipInputAnswerText", content.transform, 0f, 60f, "The answer is");
             Label("AnswerText", content.transform, 0f, -60f);
@@ -459,8 +439,7 @@ namespace Host
 
         static GameObject HandPrefab()
         {
-            GameObject hand = Prefab("Hand");
-            hand.AddComponent<RectTransform>().sizeDelta = new Vector2(150f, 150f);
+            GameObject hand = Prefab("Hand", 150f, 150f);
             hand.AddComponent<Image>();
             hand.AddComponent<Animator>();
             return hand;
@@ -473,7 +452,6 @@ namespace Host
         static GameObject SettingsPanel(Transform parent)
         {
             GameObject panel = UI("SetingPannel", parent, 0f, 0f, 1000f, 1400f);
-            panel.AddComponent<Image>();
             SetingPannel settings = panel.AddComponent<SetingPannel>();
             settings.ani = panel.AddComponent<Animator>();
             Btn("CloseSetingBtn", panel.transform, 420f, 620f).onClick.AddListener(settings.CloseSetingPannel);
@@ -501,24 +479,21 @@ namespace Host
         }
 
         // An inactive effect with its particle system on the root.
-        static GameObject Effect(string name, Transform parent, Vector3 position, float duration)
+        static GameObject Effect(string name, Transform parent, float duration)
         {
             GameObject effect = Node(name, parent);
-            effect.transform.localPosition = position;
             ParticleSystem.MainModule main = effect.AddComponent<ParticleSystem>().main;
             main.duration = duration;
             effect.SetActive(false);
             return effect;
         }
 
-        // A screen-space canvas: Canvas, CanvasGroup, and the scaler AdaptiveCanvas sets for
-        // phones or tablets.
+        // A screen-space canvas: Canvas and the scaler AdaptiveCanvas sets for phones or tablets.
         static GameObject ScreenCanvas(string name, Transform parent, bool enabled)
         {
             GameObject canvasObject = UI(name, parent, 0f, 0f, ScreenWidth, ScreenHeight);
             Canvas canvas = canvasObject.AddComponent<Canvas>();
             canvas.enabled = enabled;
-            canvasObject.AddComponent<CanvasGroup>();
             canvasObject.AddComponent<CanvasScaler>();
             canvasObject.AddComponent<AdaptiveCanvas>().selectCanvas = canvas;
             return canvasObject;
@@ -530,6 +505,14 @@ namespace Host
         {
             GameObject prefab = new GameObject(name);
             prefab.isPrefab = true;
+            return prefab;
+        }
+
+        // A UI prefab: a RectTransform of the given size.
+        static GameObject Prefab(string name, float width, float height)
+        {
+            GameObject prefab = Prefab(name);
+            prefab.AddComponent<RectTransform>().sizeDelta = new Vector2(width, height);
             return prefab;
         }
 

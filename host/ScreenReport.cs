@@ -16,7 +16,7 @@ namespace Host
 {
     public static class ScreenReport
     {
-        static readonly Regex RichTextTag = new Regex("</?(color|b|i|size)(=[^>]*)?>");
+        static readonly Regex RichTextTag = new Regex("</?color(=[^>]*)?>");
 
         public static void Print()
         {
@@ -48,7 +48,7 @@ namespace Host
                     System.Console.WriteLine("image " + go.name);
                 }
                 TextMesh decal = go.GetComponent<TextMesh>();
-                if (decal != null && camera != null && !string.IsNullOrEmpty(decal.text))
+                if (decal != null && !string.IsNullOrEmpty(decal.text))
                 {
                     PrintDecal(decal, camera);
                 }

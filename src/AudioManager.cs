@@ -8,7 +8,7 @@ public class AudioManager : MonoBehaviour
     public static AudioManager Instance;
 
     // Whether the background music is playing.
-    public bool isPlaying;
+    bool isPlaying;
 
     void Awake()
     {

@@ -9,7 +9,7 @@ public class BorderRenderer : MonoBehaviour
     // 0 hidden, 1 fully shown.
     public float alpha;
 
-    public float fadeTime = 0.3f;
+    const float fadeTime = 0.3f;
 
     float targetAlpha;
 

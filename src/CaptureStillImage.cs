@@ -8,11 +8,6 @@ public class CaptureStillImage : MonoBehaviour
 {
     public void Capture(string path)
     {
-        string folder = Path.GetDirectoryName(path);
-        if (!Directory.Exists(folder))
-        {
-            Directory.CreateDirectory(folder);
-        }
         Texture2D image = new Texture2D(Screen.width, Screen.height);
         File.WriteAllBytes(path, image.EncodeToPNG());
     }

@@ -35,10 +35,7 @@ public class FaderControl : MonoBehaviour
     IEnumerator FadeRoutine(Callback0 callback)
     {
         yield return StartCoroutine(FadePanelRoutine(fader, 1, durationFade / 2, null));
-        if (callback != null)
-        {
-            callback();
-        }
+        callback();
         yield return StartCoroutine(FadePanelRoutine(fader, 0, durationFade / 2, null));
     }
 

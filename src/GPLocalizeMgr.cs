@@ -33,16 +33,8 @@ public class GPLocalizeMgr
         table = Json.Deserialize(Encoding.UTF8.GetString(data)) as Dictionary<string, object>;
     }
 
-    /// <summary>
-    /// An id missing from the table comes back as it is.
-    /// </summary>
     public string GetLocalizedValue(string id)
     {
-        object value;
-        if (table != null && table.TryGetValue(id, out value) && value != null)
-        {
-            return value.ToString();
-        }
-        return id;
+        return (string)table[id];
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using DG.Tweening;
 
@@ -7,11 +8,9 @@ using DG.Tweening;
 /// </summary>
 public class MovePolygon : MonoBehaviour
 {
-    public delegate void MouseEventDelegate(MovePolygon sender);
-
-    public static MouseEventDelegate mouseDownHandler;
-    public static MouseEventDelegate mouseDragHandler;
-    public static MouseEventDelegate mouseUpHandler;
+    public static Action<MovePolygon> mouseDownHandler;
+    public static Action<MovePolygon> mouseDragHandler;
+    public static Action<MovePolygon> mouseUpHandler;
 
     // The camera that sees the bar.
     public static Camera cam;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -11,12 +12,10 @@ using SuperScrollView;
 /// </summary>
 public class NativeManager : MonoBehaviour
 {
-    public delegate void LoadModelHandler(string modelInfoJson);
-
     /// <summary>
     /// Opens a model from {"packagePath":...,"modelName":...,"modelType":...}; GameManager sets it.
     /// </summary>
-    public static LoadModelHandler loadModelHandler;
+    public static Action<string> loadModelHandler;
 
     // The bundle that ResourceUtil copies into persistent data (Models/update_190411).
     const string PackageName = "update_190411";

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,9 +11,7 @@ using DG.Tweening;
 /// </summary>
 public class PolyDataModel : MonoBehaviour
 {
-    public delegate void FinishPlaceDelegate();
-
-    public static FinishPlaceDelegate finishPlaceHandler;
+    public static Action finishPlaceHandler;
 
     // Drawing with this colour gives a face its own colour from the mesh.
     public static Color correctColor = new Color(1f, 1f, 1f, 1f);

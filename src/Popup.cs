@@ -14,20 +14,8 @@ public class Popup : MonoBehaviour
 
     public void Open(Action ok, Action cancel)
     {
-        okButton.onClick.AddListener(() =>
-        {
-            if (ok != null)
-            {
-                ok();
-            }
-        });
-        cancelButton.onClick.AddListener(() =>
-        {
-            if (cancel != null)
-            {
-                cancel();
-            }
-        });
+        okButton.onClick.AddListener(() => ok());
+        cancelButton.onClick.AddListener(() => cancel());
         // OpenPopup sets the scale to zero before calling Open.
         transform.DOScale(Vector3.one, 0.3f);
     }

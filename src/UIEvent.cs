@@ -25,7 +25,7 @@ public class UIEvent : MonoBehaviour
     [HideInInspector]
     public bool isNextIn;
 
-    // True while the gallery is the screen shown.
+    // Set by SetingPannel; nothing reads it.
     [HideInInspector]
     public bool isGalleryView;
 
@@ -147,7 +147,6 @@ public class UIEvent : MonoBehaviour
         }
 
         isNextIn = true;
-        isGalleryView = false;
         FaderControl fade = gameManager.uiManager.fade;
         if (gameManager.mainGameObject != null)
         {

@@ -3,24 +3,10 @@ using Xunit;
 
 public class GalleryCameraTests
 {
-    static HostRun Open(string item = "Item_1")
-    {
-        var game = new HostRun();
-        game.Send("wait 3;click " + item + ";wait 3");
-        return game;
-    }
-
-    // Both bombs place the 20 faces of the first model; the share screen then fades in.
-    static void Complete(HostRun game)
-    {
-        game.Send("click BombBtn;wait 5;click BombBtn;wait 25");
-        Assert.Contains("button NextBtn", game.Screen());
-    }
-
     [Fact]
     public void Job09_BackSavesFacesAndReopenRestoresThem()
     {
-        var game = Open();
+        var game = HostRun.Open();
         game.Place(1);
         game.Send("click BackBtn;wait 3");
         Assert.Contains("text Item_1/Progress: 5%", game.Screen());
@@ -39,8 +25,8 @@ public class GalleryCameraTests
     [Fact]
     public void Job09_HomeOnShareScreenSavesProgress()
     {
-        var game = Open();
-        Complete(game);
+        var game = HostRun.Open();
+        Assert.Contains("button NextBtn", game.Complete());
         game.Send("click HomeBtn;wait 3");
         Assert.Contains("text Item_1/Progress: 100%", game.Screen());
         Assert.Equal(20, File.ReadAllText(game.File(".pad/id00000013.dat")).Split(',').Length - 1);
@@ -52,7 +38,7 @@ public class GalleryCameraTests
     [Fact]
     public void Job09_SavedFacesOfferTheRightBlock()
     {
-        var game = Open();
+        var game = HostRun.Open();
         game.Place(2);
         game.Send("click BombBtn;wait 5;click BackBtn;wait 3");
         Assert.Contains("text Item_1/Progress: 50%", game.Screen());
@@ -72,7 +58,7 @@ public class GalleryCameraTests
     [Fact]
     public void Job09_BackRefusedWhileAPieceIsHeld()
     {
-        var game = Open();
+        var game = HostRun.Open();
         var piece = HostRun.At(game.Screen(), "piece 1");
         game.Send("touch " + piece.x + " " + piece.y + ";move " + piece.x + " " + (piece.y + 100) + ";click BackBtn;wait 2");
         Assert.Contains("text OKBtn/ProgressText: 0%", game.Screen());
@@ -84,8 +70,8 @@ public class GalleryCameraTests
     [Fact]
     public void Job10_NextOpensTheModelWithNoProgress()
     {
-        var game = Open();
-        Complete(game);
+        var game = HostRun.Open();
+        Assert.Contains("button NextBtn", game.Complete());
         game.Send("click NextBtn;wait 5");
         string screen = game.Screen();
         Assert.Contains("text OKBtn/ProgressText: 0%", screen);
@@ -101,7 +87,7 @@ public class GalleryCameraTests
     [Fact]
     public void Job11_OrbitZoomTapAndResetCamera()
     {
-        var game = Open();
+        var game = HostRun.Open();
         string start = game.Screen();
         var number = HostRun.At(start, "number 1");
         game.Send("touch 621 1500;move 700 1500;move 800 1500;wait 0.5");

@@ -13,17 +13,10 @@ public class GuessShareTests
         return Regex.Matches(screen, "^" + Regex.Escape(line) + "$", RegexOptions.Multiline).Count;
     }
 
-    static string Prefs(HostRun game)
-    {
-        game.Finish();
-        return System.IO.File.ReadAllText(game.File("playerprefs.json"));
-    }
-
     [Fact]
     public void Job06_GuessButtonFromThirtyPercentRightWordFillsTheRest()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3");
+        var game = HostRun.Open();
         Assert.DoesNotContain("GuessBtn", game.Screen());
         game.Send("click BombBtn;wait 4");
         string screen = game.Screen();
@@ -38,7 +31,7 @@ public class GuessShareTests
         Assert.Contains("text Text: C", screen);
         Assert.Contains("text OKBtn/ProgressText: 100%", screen);
         Assert.Contains("text ExcellentText: Excellent!", screen);
-        Assert.Contains("\"GuessNumber\": 0", Prefs(game));
+        Assert.Contains("\"GuessNumber\": 0", game.Prefs());
     }
 
     // A wrong word shows the toast and still costs: the free guess, then gold at this model's price,
@@ -46,8 +39,8 @@ public class GuessShareTests
     [Fact]
     public void Guess_ChargesFreeGuessThenRisingGoldPerModelThenShop()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3;click BombBtn;wait 4");
+        var game = HostRun.Open();
+        game.Send("click BombBtn;wait 4");
         string[] gold = { "600", "400", "0" };
         string[] price = { "200", "400", "600" };
         for (int i = 0; i < 3; i++)
@@ -64,18 +57,18 @@ public class GuessShareTests
         Assert.Contains("button IapCloseBtn", game.Screen());
         game.Send("click IapCloseBtn;click BackBtn;wait 3;click Item_2;wait 3;click BombBtn;wait 4");
         Assert.Contains("text GuessBtn/GuessPriceText: 200", game.Screen());
-        Assert.Contains("\"DICEGuessPrice\": 600", Prefs(game));
+        Assert.Contains("\"DICEGuessPrice\": 600", game.Prefs());
     }
 
     // The cube's last block is partial (faces 11, 12): a right guess there paints nothing.
     [Fact]
     public void Guess_AtTheLastPartialBlockPaintsNothing()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_2;wait 3;click BombBtn;wait 4;click GuessBtn;wait 1");
+        var game = HostRun.Open(item: "Item_2");
+        game.Send("click BombBtn;wait 4;click GuessBtn;wait 1");
         Assert.Equal(7, Count(game.Screen(), "image InputField(Clone)"));
         game.Send("type ICE CUBE;click GuessCheckBtn;wait 6;pause");
-        Assert.Contains("\"id00000014_Progress\": 0.8333", Prefs(game));
+        Assert.Contains("\"id00000014_Progress\": 0.8333", game.Prefs());
         Assert.Equal("0,1,2,3,4,5,6,7,8,9,", System.IO.File.ReadAllText(game.File(".pad/id00000014.dat")));
     }
 
@@ -83,8 +76,7 @@ public class GuessShareTests
     [Fact]
     public void Guess_AfterPlacedPiecesCompletesAtExactly100()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3");
+        var game = HostRun.Open();
         for (int i = 1; i <= 6; i++)
         {
             game.Place(i);
@@ -98,21 +90,21 @@ public class GuessShareTests
     [Fact]
     public void Job07_CompletedModelShowsShareScreenAndSaves100()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3;click BombBtn;wait 4;click BombBtn;wait 2");
+        var game = HostRun.Open();
+        game.Send("click BombBtn;wait 4;click BombBtn;wait 2");
         Assert.DoesNotContain("OKBtn", game.Screen());
         game.Send("wait 6");
         string screen = game.Screen();
         Assert.Contains("button SaveBtn", screen);
         Assert.Contains("button ReplayBtn", screen);
-        Assert.Contains("\"id00000013_Progress\": 1", Prefs(game));
+        Assert.Contains("\"id00000013_Progress\": 1", game.Prefs());
     }
 
     [Fact]
     public void Job08_ShareRecordsThenSavesOrSharesAndReplays()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3;click BombBtn;wait 4;click BombBtn;wait 8;click SaveBtn;wait 1");
+        var game = HostRun.Open();
+        game.Send("click BombBtn;wait 4;click BombBtn;wait 8;click SaveBtn;wait 1");
         Assert.DoesNotContain("SaveBtn", game.Screen());
         Assert.Contains("Recorder: recording id00000013", game.Output);
         game.Send("wait 10");
@@ -134,7 +126,7 @@ public class GuessShareTests
         [Fact]
         public void Share_WithoutPermissionAsksForIt()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "lowpoly-share-" + Guid.NewGuid().ToString("N"));
+            EngineScene.Fresh();
             Application.streamingAssetsPath = Path.Combine(HostRun.Repo, "StreamingAssets");
             Toast.instance = new GameObject("Toast").AddComponent<Toast>();
             Toast.instance.messageText = new GameObject("ToastText").AddComponent<Text>();

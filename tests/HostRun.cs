@@ -18,14 +18,24 @@ public class HostRun
     readonly BlockingCollection<string> lines = new BlockingCollection<string>();
 
     // ints, strings: PlayerPrefs ints and strings saved before the start, as JSON members.
+    // pad: the saved faces of the first model (.pad/id00000013.dat); remote: remote_settings.json.
     // data: an existing data folder to start on as it is (a restart), instead of a fresh one.
-    public HostRun(string ints = TutorialsDone, string options = "", string strings = "", string data = null)
+    public HostRun(string ints = TutorialsDone, string options = "", string strings = "", string data = null, string pad = null, string remote = null)
     {
         Data = data ?? Path.Combine(Path.GetTempPath(), "lowpoly-test-" + Guid.NewGuid().ToString("N"));
         if (data == null)
         {
             Directory.CreateDirectory(Data);
-            System.IO.File.WriteAllText(Path.Combine(Data, "playerprefs.json"), "{\"ints\":{" + ints + "},\"floats\":{},\"strings\":{" + strings + "}}");
+            System.IO.File.WriteAllText(File("playerprefs.json"), "{\"ints\":{" + ints + "},\"floats\":{},\"strings\":{" + strings + "}}");
+            if (pad != null)
+            {
+                Directory.CreateDirectory(File(".pad"));
+                System.IO.File.WriteAllText(File(".pad/id00000013.dat"), pad);
+            }
+            if (remote != null)
+            {
+                System.IO.File.WriteAllText(File("remote_settings.json"), remote);
+            }
         }
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --data \"" + Data + "\" " + options)
         {
@@ -39,6 +49,14 @@ public class HostRun
         process.ErrorDataReceived += (sender, e) => Add(e.Data);
         process.BeginOutputReadLine();
         process.BeginErrorReadLine();
+    }
+
+    // Starts the game and opens a model from the gallery.
+    public static HostRun Open(string ints = TutorialsDone, string strings = "", string pad = null, string remote = null, string item = "Item_1")
+    {
+        var game = new HostRun(ints, strings: strings, pad: pad, remote: remote);
+        game.Send("wait 3;click " + item + ";wait 3");
+        return game;
     }
 
     void Add(string line)
@@ -137,6 +155,20 @@ public class HostRun
         process.WaitForExit();
         process.WaitForExit(1000);
         return Output;
+    }
+
+    // Places the 20 faces of the first model with both bombs and returns the share screen that fades in.
+    public string Complete()
+    {
+        Send("click BombBtn;wait 5;click BombBtn;wait 25");
+        return Screen();
+    }
+
+    // Finishes the run (if not yet finished) and returns the PlayerPrefs it saved.
+    public string Prefs()
+    {
+        Finish();
+        return System.IO.File.ReadAllText(File("playerprefs.json"));
     }
 
     public string Output

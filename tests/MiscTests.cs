@@ -9,14 +9,6 @@ using Xunit;
 
 public class MiscTests
 {
-    // Opens the first model and places its 20 faces with both bombs; the share screen fades in.
-    static HostRun Completed()
-    {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3;click BombBtn;wait 5;click BombBtn;wait 25");
-        return game;
-    }
-
     static int Interstitials(HostRun game)
     {
         return Regex.Matches(game.Output, "interstitial shown").Count;
@@ -25,8 +17,8 @@ public class MiscTests
     [Fact]
     public void Job20_CopyPutsTheHashtagsOnTheClipboard()
     {
-        var game = Completed();
-        string screen = game.Screen();
+        var game = HostRun.Open();
+        string screen = game.Complete();
         Assert.Contains("button CopyBtn", screen);
         Assert.DoesNotContain("clipboard", screen);
         game.Send("click CopyBtn");
@@ -37,8 +29,8 @@ public class MiscTests
     [Fact]
     public void Job21_PauseSavesFacesResumeShowsInterstitialUnlessBackFromSharing()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3;click BombBtn;wait 5");
+        var game = HostRun.Open();
+        game.Send("click BombBtn;wait 5");
         game.Screen();
         Assert.False(File.Exists(game.File(".pad/id00000013.dat")));
         game.Send("pause");
@@ -77,8 +69,8 @@ public class MiscTests
     [Fact]
     public void Job23_TextsComeFromTheLocalizationTable()
     {
-        var game = Completed();
-        Assert.Contains("text TagText: Tag your video with #lowpoly and share your art!", game.Screen());
+        var game = HostRun.Open();
+        Assert.Contains("text TagText: Tag your video with #lowpoly and share your art!", game.Complete());
         game.Send("click HomeBtn;wait 5;click SettingBtn;wait 1;click MusicBtn");
         string screen = game.Screen();
         Assert.Contains("text MusicBtn/MusicState: OFF", screen);
@@ -91,13 +83,11 @@ public class MiscTests
     [Fact]
     public void Job24_NoARButtonWithoutAR()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3");
+        var game = HostRun.Open();
         string screen = game.Screen();
         Assert.Contains("button BombBtn", screen);
         Assert.DoesNotContain("ARButton", screen);
-        game.Send("click BombBtn;wait 5;click BombBtn;wait 25");
-        screen = game.Screen();
+        screen = game.Complete();
         Assert.Contains("button NextBtn", screen);
         Assert.DoesNotContain("ARButton", screen);
         game.Finish();
@@ -123,28 +113,6 @@ public class MiscTests
         {
         }
 
-        // An empty scene on a phone, with a fresh persistent data folder.
-        static void Fresh()
-        {
-            foreach (GameObject go in Engine.AllGameObjects.Where(g => g.transform.parent == null))
-            {
-                Object.Destroy(go);
-            }
-            Engine.Step();
-            Application.persistentDataPath = Directory.CreateTempSubdirectory("lowpoly-misc-").FullName;
-            Application.temporaryCachePath = Path.Combine(Application.persistentDataPath, "cache");
-            Screen.SetSize(1242, 2208, 401f);
-            SystemInfo.deviceModel = "Android phone";
-        }
-
-        static void Steps(int frames)
-        {
-            for (int i = 0; i < frames; i++)
-            {
-                Engine.Step();
-            }
-        }
-
         static T Add<T>(string name, GameObject parent) where T : Component
         {
             var go = new GameObject(name);
@@ -166,7 +134,7 @@ public class MiscTests
         [Fact]
         public void Job23_CanvasLogoAndBackgroundFitTheScreen()
         {
-            Fresh();
+            EngineScene.Fresh();
             var root = new GameObject("Root");
             root.SetActive(false);
             Camera camera = Add<Camera>("Main Camera", root);
@@ -192,7 +160,7 @@ public class MiscTests
         [Fact]
         public void Job25_GPGameHelperPhoneFoldersAndImages()
         {
-            Fresh();
+            EngineScene.Fresh();
             Assert.True(GPGameHelper.IsPhone());
             Screen.SetSize(1536, 2048, 264f);
             Assert.False(GPGameHelper.IsPhone());
@@ -216,7 +184,7 @@ public class MiscTests
         [Fact]
         public void Job25_CExtensionTextsAndTimerSchedule()
         {
-            Fresh();
+            EngineScene.Fresh();
             var go = new GameObject("Label");
             go.SetText("ignored");
             Text text = go.AddComponent<Text>();
@@ -232,16 +200,16 @@ public class MiscTests
             var stopped = new GameObject("B").AddComponent<Owner>();
             TimerSchedule.Schedule(stopped, 0.5f, () => ran += 10);
             stopped.gameObject.SetActive(false);
-            Steps(20);
+            EngineScene.Steps(20);
             Assert.Equal(0, ran);
-            Steps(10);
+            EngineScene.Steps(10);
             Assert.Equal(1, ran);
         }
 
         [Fact]
         public void GoldManager_StartsAt600SavesChangesWithNoFloor()
         {
-            Fresh();
+            EngineScene.Fresh();
             var root = new GameObject("Root");
             root.SetActive(false);
             UIManager ui = Add<UIManager>("UIManager", root);

@@ -1,24 +1,11 @@
-using System.IO;
 using Xunit;
 
 public class PlayTests
 {
-    static HostRun Open(string ints = HostRun.TutorialsDone, string pad = null)
-    {
-        var game = new HostRun(ints);
-        if (pad != null)
-        {
-            Directory.CreateDirectory(game.File(".pad"));
-            File.WriteAllText(game.File(".pad/id00000013.dat"), pad);
-        }
-        game.Send("wait 3;click Item_1;wait 3");
-        return game;
-    }
-
     [Fact]
     public void Job03b_WrongDropGoesBackAndCanBeDraggedAgain()
     {
-        var game = Open();
+        var game = HostRun.Open();
         string screen = game.Screen();
         var slot = HostRun.At(screen, "piece 2");
         var next = HostRun.At(screen, "piece 3");
@@ -31,14 +18,13 @@ public class PlayTests
         Assert.Contains("ProgressText: 5%", screen);
         Assert.DoesNotContain("piece 2 at", screen);
         Assert.True(HostRun.At(screen, "piece 3").x < next.x);
-        game.Finish();
-        Assert.Matches("\"power_slot\":\\s*1\\b", File.ReadAllText(game.File("playerprefs.json")));
+        Assert.Matches("\"power_slot\":\\s*1\\b", game.Prefs());
     }
 
     [Fact]
     public void Job04_LastPieceOfBlockOffersTheNextTen()
     {
-        var game = Open();
+        var game = HostRun.Open();
         for (int i = 1; i <= 10; i++)
         {
             game.Place(i);
@@ -58,7 +44,7 @@ public class PlayTests
     [Fact]
     public void Job05_BombPlacesTheBlock()
     {
-        var game = Open(HostRun.TutorialsDone + ",\"power_slot\":79");
+        var game = HostRun.Open(HostRun.TutorialsDone + ",\"power_slot\":79");
         game.Place(1);
         Assert.Contains("TipNumberText: 4", game.Screen());
         game.Send("click BombBtn;wait 3");
@@ -75,7 +61,7 @@ public class PlayTests
     [Fact]
     public void Bomb_PaysGoldThenOpensTheShop()
     {
-        var game = Open(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":399");
+        var game = HostRun.Open(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":399");
         game.Send("click BombBtn;wait 4");
         string screen = game.Screen();
         Assert.Contains("GoldNumberText: 199", screen);
@@ -95,7 +81,7 @@ public class PlayTests
     [Fact]
     public void SavedFacesPickTheBlock()
     {
-        var game = Open(pad: "0,1,2,3,4,5,6,7,8,9,12,");
+        var game = HostRun.Open(pad: "0,1,2,3,4,5,6,7,8,9,12,");
         string screen = game.Screen();
         Assert.Contains("ProgressText: 55%", screen);
         Assert.DoesNotContain("piece 10 at", screen);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,17 +9,11 @@ public class RewardTests
         return "\"PreviousYear\":\"" + day.ToString("yyyy") + "\",\"PreviousMonth\":\"" + day.ToString("MM") + "\",\"PreviousDate\":\"" + day.ToString("dd") + "\"";
     }
 
-    static string Prefs(HostRun game)
-    {
-        game.Finish();
-        return System.IO.File.ReadAllText(game.File("playerprefs.json"));
-    }
-
     [Fact]
     public void Job12_RewardGoldAfter180sTappedOrLeftToTheGoldBox()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3;wait 174");
+        var game = HostRun.Open();
+        game.Send("wait 174");
         Assert.DoesNotContain("RewardGoldBtn", game.Screen());
         game.Send("wait 6");
         Assert.Matches("RewardGoldCountdownText: [6-9]\\.", game.Screen());
@@ -36,7 +29,7 @@ public class RewardTests
         Assert.DoesNotContain("RewardGoldBtn", screen);
         Assert.Contains("button GoldBoxBtn", screen);
         Assert.Contains("GoldNumberText: 700", screen);
-        Assert.Matches("\"GoldNumberOfPool\": 100\\b", Prefs(game));
+        Assert.Matches("\"GoldNumberOfPool\": 100\\b", game.Prefs());
     }
 
     // Low on bombs and gold: 90 s. A bomb paid with gold 100 s into the 180 s count leaves the
@@ -44,10 +37,10 @@ public class RewardTests
     [Fact]
     public void Job12_IntervalWhenLowAndWhenLowAfterAFullInterval()
     {
-        var low = new HostRun(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":100");
-        var late = new HostRun(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":400");
-        low.Send("wait 3;click Item_1;wait 3;wait 82");
-        late.Send("wait 3;click Item_1;wait 3;wait 97");
+        var low = HostRun.Open(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":100");
+        var late = HostRun.Open(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":400");
+        low.Send("wait 82");
+        late.Send("wait 97");
         Assert.DoesNotContain("RewardGoldBtn", low.Screen());
         Assert.DoesNotContain("RewardGoldBtn", late.Screen());
         low.Send("wait 10");
@@ -63,8 +56,8 @@ public class RewardTests
     [Fact]
     public void Job13_RewardGuessOpensTheGuessPanelWithoutCharge()
     {
-        var game = new HostRun(HostRun.TutorialsDone + ",\"GuessNumber\":0,\"GoldNumber\":100");
-        game.Send("wait 3;click Item_2;wait 3;click BombBtn;wait 4");
+        var game = HostRun.Open(HostRun.TutorialsDone + ",\"GuessNumber\":0,\"GoldNumber\":100", item: "Item_2");
+        game.Send("click BombBtn;wait 4");
         string screen = game.Screen();
         Assert.Contains("ProgressText: 83%", screen);
         Assert.Contains("button RewardGuessBtn", screen);
@@ -73,7 +66,7 @@ public class RewardTests
         Assert.Contains("button GuessCheckBtn", screen);
         Assert.DoesNotContain("RewardGuessBtn", screen);
         game.Send("type ICECUBE;click GuessCheckBtn;wait 8");
-        string prefs = Prefs(game);
+        string prefs = game.Prefs();
         Assert.Matches("\"GoldNumber\": 100\\b", prefs);
         Assert.Matches("\"GuessNumber\": 0\\b", prefs);
         Assert.Contains("\"ICE CUBEHasWhatchRewardGuess\": 1", prefs);
@@ -82,8 +75,8 @@ public class RewardTests
     [Fact]
     public void Job14_GoldBoxEmptiedByTwoAdsIntoTheBalance()
     {
-        var game = new HostRun(HostRun.TutorialsDone + ",\"GoldNumberOfPool\":300", "", Day(DateTime.Now));
-        game.Send("wait 3;click Item_1;wait 3;click GoldBoxBtn;wait 1");
+        var game = HostRun.Open(HostRun.TutorialsDone + ",\"GoldNumberOfPool\":300", Day(DateTime.Now));
+        game.Send("click GoldBoxBtn;wait 1");
         string screen = game.Screen();
         Assert.Contains("GoldBoxNumberText: 300", screen);
         Assert.Contains("GoldBoxAdsText: X2", screen);
@@ -95,22 +88,21 @@ public class RewardTests
         screen = game.Screen();
         Assert.Contains("GoldNumberText: 900", screen);
         Assert.DoesNotContain("button GoldBoxBtn", screen);
-        Assert.Matches("\"GoldNumberOfPool\": 0\\b", Prefs(game));
+        Assert.Matches("\"GoldNumberOfPool\": 0\\b", game.Prefs());
     }
 
     [Fact]
     public void Job19_OfferCountsDownFrom48HoursAndHidesAtTheEnd()
     {
-        var game = new HostRun();
+        var game = HostRun.Open();
         string start = DateTime.Now.AddSeconds(20 - 48 * 3600).ToString("o");
-        var ending = new HostRun(HostRun.TutorialsDone, "", "\"CountTime\":\"" + start + "\"");
-        game.Send("wait 3;click Item_1;wait 3");
+        var ending = HostRun.Open(strings: "\"CountTime\":\"" + start + "\"");
         Assert.DoesNotContain("OnePurchaseBtn", game.Screen());
         game.Send("click BombBtn;wait 0.02");
         Assert.Matches("TimerText: (48:00:00|47:59:59)", game.Screen());
         game.Send("wait 3");
         Assert.Matches("TimerText: 47:59:5[56]", game.Screen());
-        ending.Send("wait 3;click Item_1;wait 3;click BombBtn;wait 1");
+        ending.Send("click BombBtn;wait 1");
         Assert.Contains("TimerText: 00:00:", ending.Screen());
         ending.Send("wait 25");
         Assert.DoesNotContain("OnePurchaseBtn", ending.Screen());
@@ -126,12 +118,6 @@ public class RewardTests
             return new GameObject(typeof(T).Name).AddComponent<T>();
         }
 
-        static void FreshData()
-        {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "lowpoly-rules-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Application.persistentDataPath);
-        }
-
         static void SaveDay(DateTime day)
         {
             PlayerPrefs.SetString("PreviousYear", day.ToString("yyyy"));
@@ -142,7 +128,7 @@ public class RewardTests
         [Fact]
         public void Job14_GoldCoinsBoxAdsNeededCapAndNewDay()
         {
-            FreshData();
+            EngineScene.Fresh();
             var box = Make<GoldCoinsBox>();
             int paid = 0;
             GoldCoinsBox.refreshUI = null;
@@ -189,7 +175,7 @@ public class RewardTests
         [Fact]
         public void Job19_TimerCountRemainingTimeFromSavedStart()
         {
-            FreshData();
+            EngineScene.Fresh();
             var button = new GameObject("OnePurchaseBtn");
             Make<UIEvent>().onePurchaseBtn = button;
             double[] hoursAgo = { 10, -2, 50 };

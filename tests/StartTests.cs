@@ -21,8 +21,7 @@ public class StartTests
     [Fact]
     public void Job02_OpenModelOffersTenPiecesAndShowsTheirNumbers()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3");
+        var game = HostRun.Open();
         string screen = game.Screen();
         Assert.Contains("text OKBtn/ProgressText: 0%", screen);
         Assert.Contains("piece 1 at", screen);
@@ -37,8 +36,7 @@ public class StartTests
     [Fact]
     public void Job03_PlacedPieceRaisesProgress()
     {
-        var game = new HostRun();
-        game.Send("wait 3;click Item_1;wait 3");
+        var game = HostRun.Open();
         game.Place(1);
         string screen = game.Screen();
         Assert.Contains("text OKBtn/ProgressText: 5%", screen);

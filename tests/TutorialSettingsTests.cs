@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -63,15 +62,13 @@ public class TutorialSettingsTests
         screen = game.Screen();
         Assert.Contains("button GoldBtn", screen);
         Assert.Contains("text OKBtn/ProgressText: 50%", screen);
-        game.Finish();
-        Assert.Contains("\"Tutorial1HasConplate\": 1", File.ReadAllText(game.File("playerprefs.json")));
+        Assert.Contains("\"Tutorial1HasConplate\": 1", game.Prefs());
     }
 
     [Fact]
     public void Job17_Tutorial2()
     {
-        var game = new HostRun("\"Tutorial1HasConplate\":1");
-        game.Send("wait 3;click Item_1;wait 3");
+        var game = HostRun.Open("\"Tutorial1HasConplate\":1");
         for (int i = 1; i <= 5; i++)
         {
             game.Place(i);
@@ -96,25 +93,13 @@ public class TutorialSettingsTests
         screen = game.Screen();
         Assert.Contains("button NextBtn", screen);
         Assert.DoesNotContain("TutorialComplate", screen);
-        game.Finish();
-        Assert.Matches("\"id00000014_Progress\": 1\\b", File.ReadAllText(game.File("playerprefs.json")));
-    }
-
-    // Writes the data folder for a start on it: PlayerPrefs with the tutorials done, and the remote settings.
-    static string DataWithRemote(string remote)
-    {
-        string data = Path.Combine(Path.GetTempPath(), "lowpoly-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "playerprefs.json"), "{\"ints\":{" + HostRun.TutorialsDone + "},\"floats\":{},\"strings\":{}}");
-        File.WriteAllText(Path.Combine(data, "remote_settings.json"), remote);
-        return data;
+        Assert.Matches("\"id00000014_Progress\": 1\\b", game.Prefs());
     }
 
     [Fact]
     public void Job18_RemoteBombPower()
     {
-        var game = new HostRun(data: DataWithRemote("{\"An_Bombpower\":2}"));
-        game.Send("wait 3;click Item_1;wait 3");
+        var game = HostRun.Open(remote: "{\"An_Bombpower\":2}");
         game.Place(1);
         Assert.Contains("text BombBtn/TipNumberText: 3", game.Screen());
         game.Place(2);
@@ -138,7 +123,7 @@ public class TutorialSettingsTests
         again.Send("click MusicBtn;click VibrationBtn;wait 0.2");
         Assert.Contains("text MusicBtn/MusicState: ON", again.Screen());
         Assert.Contains("Audio: music plays", again.Finish());
-        string prefs = File.ReadAllText(again.File("playerprefs.json"));
+        string prefs = again.Prefs();
         Assert.Contains("\"MusicOn\": 1", prefs);
         Assert.Contains("\"TipticOn\": 1", prefs);
     }
@@ -151,8 +136,7 @@ public class TutorialSettingsTests
         [Fact]
         public void RemoteConfig_UpdateCopiesValuesAndDefaults()
         {
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "lowpoly-remote-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Application.persistentDataPath);
+            EngineScene.Fresh();
             File.WriteAllText(Path.Combine(Application.persistentDataPath, "remote_settings.json"),
                 "{\"An_Bombpower\":5,\"An_Guessgold\":300,\"an_Updatetime\":\"2020-02-02\"}");
             Assert.Equal(2, RemoteConfig.InterstitialInterval);

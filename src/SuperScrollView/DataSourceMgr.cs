@@ -7,19 +7,7 @@ namespace SuperScrollView
     /// </summary>
     public class DataSourceMgr
     {
-        static DataSourceMgr instance;
-
-        public static DataSourceMgr Get
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new DataSourceMgr();
-                }
-                return instance;
-            }
-        }
+        public static readonly DataSourceMgr Get = new DataSourceMgr();
 
         public List<ItemData> modeList
         {

@@ -30,7 +30,6 @@ namespace SuperScrollView
         public void OpenGalleryCanvas()
         {
             UIEvent.instance.galleryCanvas.GetComponent<Canvas>().enabled = true;
-            UIEvent.instance.isGalleryView = true;
 
             List<ItemData> items = DataSourceMgr.Get.modeList;
             for (int i = itemButtons.Count; i < items.Count; i++)
@@ -76,8 +75,6 @@ namespace SuperScrollView
         void OnClickItem(ItemData data)
         {
             UIEvent.instance.galleryCanvas.GetComponent<Canvas>().enabled = false;
-            UIEvent.instance.isGalleryView = false;
-            UIEvent.instance.isNextIn = false;
             NativeManager.OpenModel(data);
         }
     }

@@ -84,7 +84,6 @@ public class GPAdsManager : MonoBehaviour
 
     public void ShowInterstitial(InterstitialType type)
     {
-        interstitialType = type;
         Debug.Log("Ads: interstitial shown (" + type + ")");
     }
 

@@ -143,6 +143,16 @@ namespace DG.Tweening
             set(t >= 1f ? 1f : ease(t));
         }
 
+        // A value of the target eased from where it is at the start to endValue.
+        internal static Tweener To<T>(UnityEngine.Object target, Func<T> get, Action<T> set, T endValue, float duration, Func<T, T, float, T> lerp)
+        {
+            T from = default(T);
+            return new Tweener(target, duration,
+                () => from = get(),
+                t => set(t >= 1f ? endValue : lerp(from, endValue, t)),
+                OutQuad);
+        }
+
         internal static float OutQuad(float t)
         {
             return t * (2f - t);
@@ -160,10 +170,6 @@ namespace DG.Tweening
         readonly List<float> starts = new List<float>();
         float lastStart;
         float duration;
-
-        internal Sequence()
-        {
-        }
 
         public Sequence Append(Tween tween)
         {
@@ -229,20 +235,12 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform transform, Vector3 endValue, float duration)
         {
-            Vector3 from = Vector3.zero;
-            return new Tweener(transform, duration,
-                () => from = transform.position,
-                t => transform.position = t >= 1f ? endValue : Vector3.Lerp(from, endValue, t),
-                Tweener.OutQuad);
+            return Tweener.To(transform, () => transform.position, v => transform.position = v, endValue, duration, Vector3.Lerp);
         }
 
         public static Tweener DOScale(this Transform transform, Vector3 endValue, float duration)
         {
-            Vector3 from = Vector3.zero;
-            return new Tweener(transform, duration,
-                () => from = transform.localScale,
-                t => transform.localScale = t >= 1f ? endValue : Vector3.Lerp(from, endValue, t),
-                Tweener.OutQuad);
+            return Tweener.To(transform, () => transform.localScale, v => transform.localScale = v, endValue, duration, Vector3.Lerp);
         }
 
         // Swings the scale out by punch and back, vibrato times, each backswing scaled by
@@ -267,11 +265,7 @@ namespace DG.Tweening
 
         public static Tweener DOOrthoSize(this Camera camera, float endValue, float duration)
         {
-            float from = 0f;
-            return new Tweener(camera, duration,
-                () => from = camera.orthographicSize,
-                t => camera.orthographicSize = t >= 1f ? endValue : Mathf.Lerp(from, endValue, t),
-                Tweener.OutQuad);
+            return Tweener.To(camera, () => camera.orthographicSize, v => camera.orthographicSize = v, endValue, duration, Mathf.Lerp);
         }
     }
 
@@ -279,11 +273,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this CanvasGroup group, float endValue, float duration)
         {
-            float from = 0f;
-            return new Tweener(group, duration,
-                () => from = group.alpha,
-                t => group.alpha = t >= 1f ? endValue : Mathf.Lerp(from, endValue, t),
-                Tweener.OutQuad);
+            return Tweener.To(group, () => group.alpha, v => group.alpha = v, endValue, duration, Mathf.Lerp);
         }
     }
 }

@@ -41,7 +41,7 @@ public class TBOrbit : MonoBehaviour
 
     public Vector3 PanOffset { get { return panOffset; } }
 
-    public Vector3 IdealPanOffset { get { return idealPanOffset; } set { idealPanOffset = value; } }
+    public Vector3 IdealPanOffset { set { idealPanOffset = value; } }
 
     // Turns the camera by itself; autoRotateEndHandler is raised once after one full turn.
     public bool AutoRotate
@@ -154,7 +154,7 @@ public class TBOrbit : MonoBehaviour
     bool OnCollider()
     {
         RaycastHit hit;
-        return Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
+        return Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
     }
 
     // Puts the camera at its distance from target + pan offset, looking at that point.

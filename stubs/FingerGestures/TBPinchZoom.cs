@@ -10,12 +10,12 @@ public class TBPinchZoom : MonoBehaviour
     public Transform target;
     public Vector3 targetOriginScale = Vector3.one;
     public float minZoomAmount = 1f;
-    public float maxZoomAmount = 5f;
     public bool smoothZooming = true;
     public bool ARMode;
 
     // Zoom amount per unit of pinch (wheel).
     const float pinchSensitivity = 0.5f;
+    const float maxZoomAmount = 5f;
     const float smoothSpeed = 8f;
     const float pinchHold = 0.3f;
 
@@ -24,7 +24,6 @@ public class TBPinchZoom : MonoBehaviour
 
     public float IdealZoomAmount
     {
-        get { return idealZoomAmount; }
         set { idealZoomAmount = Mathf.Clamp(value, minZoomAmount, maxZoomAmount); }
     }
 

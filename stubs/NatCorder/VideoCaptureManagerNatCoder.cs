@@ -2,7 +2,6 @@
 // file at outputPath (in the temporary cache folder).
 using System;
 using System.IO;
-using System.Text;
 using UnityEngine;
 
 public class VideoCaptureManagerNatCoder : MonoBehaviour
@@ -25,12 +24,10 @@ public class VideoCaptureManagerNatCoder : MonoBehaviour
     public RecordVideoType recordVideoType;
 
     bool recording;
-    string modelName;
 
     public void StartRecordVideo(string modelName, bool isAR, RecordVideoType type)
     {
         recordVideoType = type;
-        this.modelName = modelName;
         outputPath = Path.Combine(Application.temporaryCachePath, modelName + ".mp4");
         recording = true;
         Debug.Log("Recorder: recording " + modelName + (isAR ? " (AR)" : ""));
@@ -44,8 +41,7 @@ public class VideoCaptureManagerNatCoder : MonoBehaviour
             return;
         }
         recording = false;
-        Directory.CreateDirectory(Path.GetDirectoryName(outputPath));
-        File.WriteAllBytes(outputPath, Encoding.ASCII.GetBytes("placeholder video of " + modelName + "\n"));
+        File.WriteAllText(outputPath, "placeholder video\n");
         Debug.Log("Recorder: video written to " + outputPath);
         if (videoCaptureCompleteHandler != null)
         {

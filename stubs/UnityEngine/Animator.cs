@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<int, string> HashNames = new Dictionary<int, string>();
 
-        public float speed = 1f;
+        public float speed;
 
         /// <summary>Stand-in's own: the calls made so far, e.g. "SetTrigger Show", "Play focuspulse 0.25".</summary>
         public List<string> calls = new List<string>();

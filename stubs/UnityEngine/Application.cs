@@ -11,10 +11,10 @@ namespace UnityEngine
 
         public static string temporaryCachePath { get; set; } = Path.Combine(Path.GetTempPath(), "game-cache");
 
-        public static string dataPath { get; set; } = AppContext.BaseDirectory;
+        public static string dataPath { get; } = AppContext.BaseDirectory;
 
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate;
     }
 }

@@ -102,7 +102,7 @@ namespace UnityEngine
                 go.AddComponent<MeshFilter>().sharedMesh = BuildMesh(m, go.name);
                 if (m_Material == null)
                 {
-                    m_Material = new Material((Shader)null);
+                    m_Material = new Material();
                     m_Material.name = "Default";
                 }
                 go.AddComponent<MeshRenderer>().sharedMaterial = m_Material;

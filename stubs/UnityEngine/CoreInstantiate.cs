@@ -33,7 +33,12 @@ namespace UnityEngine
             root.transform.rotation = source.transform.rotation;
             foreach (Component c in components)
             {
-                CopyFields(c, (Component)map[c], map);
+                Component copy = (Component)map[c];
+                CopyFields(c, copy, map);
+                if (c is Behaviour behaviour)
+                {
+                    ((Behaviour)copy).CoreSetEnabled(behaviour.enabled);
+                }
             }
             // The copy is not a prefab; if active it wakes up now.
             Engine.Refresh(root);
@@ -71,18 +76,15 @@ namespace UnityEngine
             return go;
         }
 
-        static void CopyFields(Component source, Component copy, Dictionary<object, object> map)
+        // Every field declared below the engine's base classes (or object), its value mapped.
+        static void CopyFields(object source, object copy, Dictionary<object, object> map)
         {
-            for (Type t = source.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            for (Type t = source.GetType(); t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(Declared))
                 {
                     f.SetValue(copy, Map(f.GetValue(source), map));
                 }
-            }
-            if (source is Behaviour behaviour)
-            {
-                ((Behaviour)copy).CoreSetEnabled(behaviour.enabled);
             }
         }
 
@@ -136,13 +138,7 @@ namespace UnityEngine
             {
                 object objectCopy = RuntimeHelpers.GetUninitializedObject(type);
                 map[value] = objectCopy;
-                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(Declared))
-                    {
-                        f.SetValue(objectCopy, Map(f.GetValue(value), map));
-                    }
-                }
+                CopyFields(value, objectCopy, map);
                 return objectCopy;
             }
             return value;

@@ -39,19 +39,12 @@ namespace UnityEngine
         {
             if (!s_LifeCycles.TryGetValue(type, out LifeCycle lc))
             {
-                lc = new LifeCycle
+                lc = new LifeCycle();
+                // Each field holds the method of its name; only OnApplicationPause takes a parameter.
+                foreach (FieldInfo f in typeof(LifeCycle).GetFields())
                 {
-                    Awake = FindMethod(type, "Awake", 0),
-                    OnEnable = FindMethod(type, "OnEnable", 0),
-                    Start = FindMethod(type, "Start", 0),
-                    FixedUpdate = FindMethod(type, "FixedUpdate", 0),
-                    Update = FindMethod(type, "Update", 0),
-                    LateUpdate = FindMethod(type, "LateUpdate", 0),
-                    OnDisable = FindMethod(type, "OnDisable", 0),
-                    OnDestroy = FindMethod(type, "OnDestroy", 0),
-                    OnApplicationPause = FindMethod(type, "OnApplicationPause", 1),
-                    OnApplicationQuit = FindMethod(type, "OnApplicationQuit", 0),
-                };
+                    f.SetValue(lc, FindMethod(type, f.Name, f.Name == nameof(LifeCycle.OnApplicationPause) ? 1 : 0));
+                }
                 s_LifeCycles[type] = lc;
             }
             return lc;

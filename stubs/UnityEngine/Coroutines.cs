@@ -1,5 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): coroutines and what they can wait for — null (the next
-// frame), WaitForSeconds, WaitForFixedUpdate, another Coroutine, a CustomYieldInstruction.
+// Stand-in for Unity's engine (UnityEngine): coroutines and what they can wait for — WaitForSeconds,
+// WaitForFixedUpdate, another Coroutine; null or anything else (a WWW) waits for the next frame.
 // Engine.Step resumes them; they stop when their MonoBehaviour's object is deactivated or destroyed.
 using System;
 using System.Collections;
@@ -7,11 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float coreSeconds;
 
@@ -21,31 +17,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        /// <summary>The coroutine waits while this is true.</summary>
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal Coroutine()
         {
@@ -132,8 +108,7 @@ namespace UnityEngine
 
         static void Finish(Coroutine co)
         {
-            co.done = true;
-            s_Running.Remove(co);
+            Stop(co);
             if (co.waiters != null)
             {
                 // The outer coroutines go on at once.
@@ -189,7 +164,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>After Update: null, WaitForSeconds and CustomYieldInstruction, from the next frame on.</summary>
+        /// <summary>After Update: all but WaitForFixedUpdate, from the next frame on.</summary>
         public static void ResumeFrame()
         {
             foreach (Coroutine co in s_Running.ToArray())
@@ -213,16 +188,6 @@ namespace UnityEngine
                 case Coroutine inner:
                     // Only one that had already ended when yielded; the others resume the waiter.
                     return inner.done && (inner.waiters == null || !inner.waiters.Contains(co));
-                case CustomYieldInstruction custom:
-                    try
-                    {
-                        return !custom.keepWaiting;
-                    }
-                    catch (Exception e)
-                    {
-                        Engine.LogException(e);
-                        return true;
-                    }
                 default:
                     return true;
             }

@@ -60,37 +60,27 @@ namespace UnityEngine
                 }
             }
 
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (IsRunning(mb))
-                {
-                    Call(CoreReflection.Get(mb.GetType()).FixedUpdate, mb, null);
-                }
-            }
+            CallAll(true, lc => lc.FixedUpdate, null);
             CoreCoroutines.ResumeFixed();
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (IsRunning(mb))
-                {
-                    Call(CoreReflection.Get(mb.GetType()).Update, mb, null);
-                }
-            }
+            CallAll(true, lc => lc.Update, null);
             CoreCoroutines.ResumeFrame();
             RunInvokes();
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (IsRunning(mb))
-                {
-                    Call(CoreReflection.Get(mb.GetType()).LateUpdate, mb, null);
-                }
-            }
+            CallAll(true, lc => lc.LateUpdate, null);
             RunDestroys();
             Input.CoreEndFrame();
         }
 
-        static bool IsRunning(MonoBehaviour mb)
+        // Calls a life-cycle method on the enabled scripts of active objects (started ones only,
+        // if startedOnly).
+        static void CallAll(bool startedOnly, Func<CoreReflection.LifeCycle, MethodInfo> method, object[] args)
         {
-            return mb.coreEnabledCalled && mb.coreStarted && !mb.coreDestroyed;
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            {
+                if (mb.coreEnabledCalled && (mb.coreStarted || !startedOnly) && !mb.coreDestroyed)
+                {
+                    Call(method(CoreReflection.Get(mb.GetType())), mb, args);
+                }
+            }
         }
 
         /// <summary>Every live (not destroyed) GameObject, active or not, prefabs excluded.</summary>
@@ -113,25 +103,13 @@ namespace UnityEngine
         /// <summary>Sends OnApplicationPause(paused) to the enabled scripts of active objects.</summary>
         public static void ApplicationPause(bool paused)
         {
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (mb.coreEnabledCalled && !mb.coreDestroyed)
-                {
-                    Call(CoreReflection.Get(mb.GetType()).OnApplicationPause, mb, new object[] { paused });
-                }
-            }
+            CallAll(false, lc => lc.OnApplicationPause, new object[] { paused });
         }
 
         /// <summary>Sends OnApplicationQuit to the enabled scripts of active objects.</summary>
         public static void ApplicationQuit()
         {
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (mb.coreEnabledCalled && !mb.coreDestroyed)
-                {
-                    Call(CoreReflection.Get(mb.GetType()).OnApplicationQuit, mb, null);
-                }
-            }
+            CallAll(false, lc => lc.OnApplicationQuit, null);
         }
 
         /// <summary>What the engine does when game code throws: prints it as Unity's log does and goes on.</summary>
@@ -239,12 +217,17 @@ namespace UnityEngine
 
         static void Deactivate(MonoBehaviour mb)
         {
+            Disable(mb);
+            CoreCoroutines.StopAll(mb);
+        }
+
+        static void Disable(MonoBehaviour mb)
+        {
             if (mb.coreEnabledCalled)
             {
                 mb.coreEnabledCalled = false;
                 Call(CoreReflection.Get(mb.GetType()).OnDisable, mb, null);
             }
-            CoreCoroutines.StopAll(mb);
         }
 
         // Behaviour.enabled changed on a script.
@@ -254,15 +237,13 @@ namespace UnityEngine
             {
                 return;
             }
-            if (mb.enabled && !mb.coreEnabledCalled)
+            if (mb.enabled)
             {
-                mb.coreEnabledCalled = true;
-                Call(CoreReflection.Get(mb.GetType()).OnEnable, mb, null);
+                Activate(mb);
             }
-            else if (!mb.enabled && mb.coreEnabledCalled)
+            else
             {
-                mb.coreEnabledCalled = false;
-                Call(CoreReflection.Get(mb.GetType()).OnDisable, mb, null);
+                Disable(mb);
             }
         }
 
@@ -330,8 +311,8 @@ namespace UnityEngine
             }
             if (obj is GameObject go)
             {
-                List<GameObject> tree = new List<GameObject>();
-                CollectTree(go, tree);
+                // The object and its descendants, parents first.
+                GameObject[] tree = Array.ConvertAll(go.GetComponentsInChildren<Transform>(true), t => t.gameObject);
                 foreach (GameObject g in tree)
                 {
                     if (g.coreLive)
@@ -386,15 +367,6 @@ namespace UnityEngine
             else
             {
                 obj.coreDestroyed = true;
-            }
-        }
-
-        static void CollectTree(GameObject go, List<GameObject> tree)
-        {
-            tree.Add(go);
-            for (int i = 0; i < go.transform.childCount; i++)
-            {
-                CollectTree(go.transform.GetChild(i).gameObject, tree);
             }
         }
     }

@@ -1,16 +1,12 @@
 // Stand-in for Unity's engine (UnityEngine.EventSystems): UIBehaviour, EventSystem,
-// PointerEventData, RaycastResult and IPointerDownHandler. RaycastAll reports what Physics hits
-// under the pointer through Camera.main.
+// PointerEventData, RaycastResult and IPointerDownHandler. RaycastAll gives one result for each
+// thing Physics hits under the pointer through Camera.main.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void OnEnable()
-        {
-        }
-
         protected virtual void Start()
         {
         }
@@ -23,12 +19,11 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        /// <summary>Set when an EventSystem becomes enabled; the host may also set it.</summary>
-        public static EventSystem current { get; set; }
+        /// <summary>Set when an EventSystem becomes enabled.</summary>
+        public static EventSystem current { get; private set; }
 
-        protected override void OnEnable()
+        void OnEnable()
         {
-            base.OnEnable();
             current = this;
         }
 
@@ -43,9 +38,7 @@ namespace UnityEngine.EventSystems
             Ray ray = cam.ScreenPointToRay(new Vector3(eventData.position.x, eventData.position.y, 0f));
             foreach (RaycastHit hit in Physics.RaycastAllSorted(ray))
             {
-                RaycastResult result = new RaycastResult();
-                result.gameObject = hit.collider.gameObject;
-                raycastResults.Add(result);
+                raycastResults.Add(new RaycastResult());
             }
         }
     }
@@ -54,9 +47,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
+            Left = 0
         }
 
         public PointerEventData(EventSystem eventSystem)
@@ -64,16 +55,16 @@ namespace UnityEngine.EventSystems
         }
 
         public Vector2 position { get; set; }
-        public InputButton button { get; set; }
+        public InputButton button { get; }
     }
 
+    /// <summary>The game only counts the results.</summary>
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
     }
 
+    /// <summary>Nothing sends pointer events to it.</summary>
     public interface IPointerDownHandler
     {
-        void OnPointerDown(PointerEventData eventData);
     }
 }

@@ -28,11 +28,8 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, new Transform())
         {
-            this.name = name;
-            CoreAttach(new Transform());
-            Engine.Register(this);
             Engine.Refresh(this);
         }
 
@@ -40,15 +37,10 @@ namespace UnityEngine
         internal GameObject(string name, Transform transform)
         {
             this.name = name;
-            CoreAttach(transform);
+            transform.coreGameObject = this;
+            coreComponents.Add(transform);
+            this.transform = transform;
             Engine.Register(this);
-        }
-
-        void CoreAttach(Transform t)
-        {
-            t.coreGameObject = this;
-            coreComponents.Add(t);
-            transform = t;
         }
 
         public Transform transform { get; private set; }

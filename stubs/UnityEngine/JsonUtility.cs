@@ -18,12 +18,7 @@ namespace UnityEngine
             return JsonSerializer.Deserialize<T>(json, Compact);
         }
 
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj, bool prettyPrint = false)
         {
             if (obj == null)
             {

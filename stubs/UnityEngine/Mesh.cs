@@ -72,7 +72,6 @@ namespace UnityEngine
 
         public Mesh sharedMesh
         {
-            get { return m_Mesh; }
             set { m_Mesh = value; }
         }
 

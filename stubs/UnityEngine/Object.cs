@@ -53,19 +53,8 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
-
-        /// <summary>Takes effect at the end of the current frame.</summary>
-        public static void Destroy(Object obj)
-        {
-            Engine.QueueDestroy(obj, 0f);
-        }
-
-        /// <summary>Takes effect at the end of the frame once t seconds have passed.</summary>
-        public static void Destroy(Object obj, float t)
+        /// <summary>Takes effect at the end of the frame once t seconds have passed (this frame for 0).</summary>
+        public static void Destroy(Object obj, float t = 0f)
         {
             Engine.QueueDestroy(obj, t);
         }

@@ -18,17 +18,11 @@ namespace UnityEngine
 
         public Vector3 origin { get { return m_Origin; } }
         public Vector3 direction { get { return m_Direction; } }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return m_Origin + m_Direction * distance;
-        }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
@@ -48,7 +42,7 @@ namespace UnityEngine
         {
             Vector3 worldCenter = transform.TransformPoint(center);
             Vector3 s = transform.lossyScale;
-            float worldRadius = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+            float worldRadius = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
 
             Vector3 oc = ray.origin - worldCenter;
             float b = Vector3.Dot(oc, ray.direction);
@@ -99,7 +93,6 @@ namespace UnityEngine
                     RaycastHit hit = new RaycastHit();
                     hit.collider = sphere;
                     hit.distance = d;
-                    hit.point = ray.GetPoint(d);
                     hits.Add(hit);
                 }
             }

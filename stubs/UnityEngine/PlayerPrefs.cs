@@ -64,23 +64,17 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
-            Remove(key);
-            Prefs.ints[key] = value;
-            Save();
+            Set(Prefs.ints, key, value);
         }
 
         public static void SetFloat(string key, float value)
         {
-            Remove(key);
-            Prefs.floats[key] = value;
-            Save();
+            Set(Prefs.floats, key, value);
         }
 
         public static void SetString(string key, string value)
         {
-            Remove(key);
-            Prefs.strings[key] = value;
-            Save();
+            Set(Prefs.strings, key, value);
         }
 
         public static bool HasKey(string key)
@@ -100,13 +94,15 @@ namespace UnityEngine
             File.WriteAllText(s_Path, JsonSerializer.Serialize(prefs, Options));
         }
 
-        // A key holds one type, as in Unity.
-        static void Remove(string key)
+        // A key holds one type, as in Unity: the value replaces one of any type.
+        static void Set<T>(Dictionary<string, T> values, string key, T value)
         {
             Store prefs = Prefs;
             prefs.ints.Remove(key);
             prefs.floats.Remove(key);
             prefs.strings.Remove(key);
+            values[key] = value;
+            Save();
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): RectTransform, the Transform of UI objects. There is no
-// layout: the rect comes from sizeDelta and pivot alone, and anchoredPosition is the local
-// position's x and y.
+// layout: the rect's size is sizeDelta, and anchoredPosition is the local position's x and y. Pivot
+// and anchors only hold what the game sets.
 namespace UnityEngine
 {
     public sealed class RectTransform : Transform
@@ -9,28 +9,20 @@ namespace UnityEngine
         {
         }
 
+        public Vector2 pivot;
+        public Vector2 anchorMin;
+        public Vector2 anchorMax;
+
         public Vector2 sizeDelta { get; set; }
-
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
-            get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        /// <summary>In local space: size sizeDelta, placed so that the pivot is at the origin.</summary>
         public Rect rect
         {
-            get
-            {
-                Vector2 size = sizeDelta;
-                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
-            }
+            get { return new Rect(0f, 0f, sizeDelta.x, sizeDelta.y); }
         }
 
         internal override void CoreCopyLocal(Transform source)
@@ -39,9 +31,6 @@ namespace UnityEngine
             if (source is RectTransform rt)
             {
                 sizeDelta = rt.sizeDelta;
-                pivot = rt.pivot;
-                anchorMin = rt.anchorMin;
-                anchorMax = rt.anchorMax;
             }
         }
     }

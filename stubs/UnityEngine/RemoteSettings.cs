@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): RemoteSettings, the remote-settings server replaced by
 // remote_settings.json (a flat JSON object) in Application.persistentDataPath; a missing file or
 // key gives the default passed in. Updated is raised once, on the first frame after the first
-// listener subscribed (or when the host calls RaiseUpdated).
+// listener subscribed.
 using System.IO;
 using System.Text.Json;
 
@@ -13,7 +13,6 @@ namespace UnityEngine
 
         static UpdatedEventHandler s_Updated;
         static bool s_Scheduled;
-        static bool s_Raised;
 
         public static event UpdatedEventHandler Updated
         {
@@ -21,7 +20,7 @@ namespace UnityEngine
             {
                 s_Updated += value;
                 // The "fetch" answers on the next frame, through a short-lived object.
-                if (!s_Scheduled && !s_Raised)
+                if (!s_Scheduled)
                 {
                     s_Scheduled = true;
                     new GameObject("RemoteSettingsFetch").AddComponent<RemoteSettingsFetch>();
@@ -33,14 +32,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Stand-in's own: raises Updated now, once; later calls do nothing.</summary>
-        public static void RaiseUpdated()
+        internal static void RaiseUpdated()
         {
-            if (s_Raised)
-            {
-                return;
-            }
-            s_Raised = true;
             s_Updated?.Invoke();
         }
 

@@ -12,20 +12,18 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
 
         // The Renderer whose `material` copy this is; another renderer copies it again.
         internal Renderer owner;
 
-        public Material(Shader shader)
+        // For AssetBundle's default material.
+        internal Material()
         {
-            this.shader = shader;
         }
 
         public Material(Material source)
         {
-            shader = source.shader;
             color = source.color;
             name = source.name;
         }
@@ -34,8 +32,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_Material;
-
-        public bool enabled { get; set; } = true;
 
         public Material sharedMaterial
         {
@@ -75,7 +71,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
 
         /// <summary>World-space bounds of the sprite: its local bounds moved and scaled by the transform (rotation ignored).</summary>
         public Bounds bounds
@@ -97,6 +92,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
+        public Color color;
     }
 }

@@ -1,22 +1,20 @@
-// Stand-in for Unity's engine (UnityEngine): Texture, Texture2D and Sprite. There are no pixels:
+// Stand-in for Unity's engine (UnityEngine): Texture2D and Sprite. There are no pixels:
 // LoadImage reads the size from PNG data, EncodeToPNG writes a valid blank (transparent) PNG of
 // the texture's size.
 using System;
+using System.Buffers.Binary;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         static readonly byte[] PngSignature = { 137, 80, 78, 71, 13, 10, 26, 10 };
+
+        public int width { get; private set; }
+        public int height { get; private set; }
 
         public Texture2D(int width, int height)
         {
@@ -39,8 +37,8 @@ namespace UnityEngine
                 }
             }
             // The IHDR chunk comes first: width and height are big-endian at bytes 16 and 20.
-            width = ReadBigEndian(data, 16);
-            height = ReadBigEndian(data, 20);
+            width = BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(16));
+            height = BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(20));
             return true;
         }
 
@@ -52,8 +50,8 @@ namespace UnityEngine
             png.Write(PngSignature, 0, PngSignature.Length);
 
             byte[] header = new byte[13];
-            WriteBigEndian(header, 0, w);
-            WriteBigEndian(header, 4, h);
+            BinaryPrimitives.WriteInt32BigEndian(header, w);
+            BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), h);
             header[8] = 8;  // bit depth
             header[9] = 6;  // RGBA
             WriteChunk(png, "IHDR", header);
@@ -76,28 +74,15 @@ namespace UnityEngine
         static void WriteChunk(Stream stream, string type, byte[] data)
         {
             byte[] length = new byte[4];
-            WriteBigEndian(length, 0, data.Length);
+            BinaryPrimitives.WriteInt32BigEndian(length, data.Length);
             stream.Write(length, 0, 4);
             byte[] typeAndData = new byte[4 + data.Length];
             Encoding.ASCII.GetBytes(type, 0, 4, typeAndData, 0);
             Array.Copy(data, 0, typeAndData, 4, data.Length);
             stream.Write(typeAndData, 0, typeAndData.Length);
             byte[] crc = new byte[4];
-            WriteBigEndian(crc, 0, (int)Crc32.Compute(typeAndData));
+            BinaryPrimitives.WriteUInt32BigEndian(crc, Crc32.Compute(typeAndData));
             stream.Write(crc, 0, 4);
-        }
-
-        static int ReadBigEndian(byte[] data, int offset)
-        {
-            return (data[offset] << 24) | (data[offset + 1] << 16) | (data[offset + 2] << 8) | data[offset + 3];
-        }
-
-        static void WriteBigEndian(byte[] data, int offset, int value)
-        {
-            data[offset] = (byte)(value >> 24);
-            data[offset + 1] = (byte)(value >> 16);
-            data[offset + 2] = (byte)(value >> 8);
-            data[offset + 3] = (byte)value;
         }
     }
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 m_CoreLocalPosition = Vector3.zero;
         Quaternion m_CoreLocalRotation = Quaternion.identity;
@@ -43,16 +43,11 @@ namespace UnityEngine
             return m_CoreParent is null ? 0 : m_CoreParent.m_CoreChildren.IndexOf(this);
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         /// <summary>
         /// Becomes the parent's last child. worldPositionStays keeps the world position, rotation
         /// and (as far as it can) scale; otherwise the local values stay.
         /// </summary>
-        public void SetParent(Transform parent, bool worldPositionStays)
+        public void SetParent(Transform parent, bool worldPositionStays = true)
         {
             if (ReferenceEquals(parent, m_CoreParent))
             {
@@ -154,7 +149,6 @@ namespace UnityEngine
 
         public Quaternion localRotation
         {
-            get { return m_CoreLocalRotation; }
             set { m_CoreLocalRotation = value; }
         }
 
@@ -179,7 +173,7 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
+            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
         /// <summary>The world scale, ignoring any skew from rotated non-uniform parents.</summary>

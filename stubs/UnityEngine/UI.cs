@@ -1,5 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine.UI): Graphic, Text, Image, Selectable, Button, Slider,
-// ScrollRect and CanvasScaler hold what the game sets; nothing is drawn or laid out.
+// Stand-in for Unity's engine (UnityEngine.UI): Graphic, Text, Image, Button, Slider, ScrollRect
+// and CanvasScaler hold what the game sets; nothing is drawn or laid out.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -13,48 +13,38 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
+        public int fontSize;
     }
 
     public class Image : Graphic
     {
-        float m_FillAmount = 1f;
-
         public Sprite sprite;
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
-        }
+        public float fillAmount;
     }
 
-    public class Selectable : UIBehaviour
+    public class Button : UIBehaviour
     {
         public bool interactable = true;
-    }
 
-    public class Button : Selectable
-    {
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    public class Slider : Selectable
+    public class Slider : UIBehaviour
     {
         public float value;
     }
 
     public class ScrollRect : UIBehaviour
     {
-        public bool horizontal = true;
+        public bool horizontal;
     }
 
     public class CanvasScaler : UIBehaviour
     {
-        public Vector2 referenceResolution = new Vector2(800f, 600f);
+        public Vector2 referenceResolution;
     }
 }

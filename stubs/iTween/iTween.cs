@@ -56,63 +56,38 @@ public class iTween : MonoBehaviour
         if (!started)
         {
             started = true;
-            var running = args;
-            Send(running, "onstart");
-            if (args != running)
-            {
-                return;
-            }
-            // The start point is read after onstart, which may place the object.
+            Send(args, "onstart");
+            // The start point is read after onstart, which places the object.
             from = transform.position;
-            object position = args["position"];
-            to = position is Transform ? ((Transform)position).position : (Vector3)position;
+            to = (Vector3)args["position"];
         }
-        float time = Number("time");
-        float t = time > 0f ? Mathf.Clamp((elapsed - delay) / time, 0f, 1f) : 1f;
+        float t = Mathf.Clamp((elapsed - delay) / Number("time"), 0f, 1f);
         if (t < 1f)
         {
             transform.position = Vector3.Lerp(from, to, Ease(t));
             return;
         }
         transform.position = to;
-        var done = args;
+        Send(args, "oncomplete");
         args = null;
-        Send(done, "oncomplete");
-        if (args == null)
-        {
-            Destroy(this);
-        }
     }
 
     float Number(string key)
     {
-        return args.ContainsKey(key) ? Convert.ToSingle(args[key]) : 0f;
+        return Convert.ToSingle(args[key]);
     }
 
-    float Ease(float t)
+    // easeOutCubic, the game's only ease type.
+    static float Ease(float t)
     {
-        if (args.ContainsKey("easetype") && (EaseType)args["easetype"] == EaseType.easeOutCubic)
-        {
-            float u = 1f - t;
-            return 1f - u * u * u;
-        }
-        return t;
+        float u = 1f - t;
+        return 1f - u * u * u;
     }
 
-    // Sends the message named by table[key] to table[key + "target"] (default: this object), with
-    // table[key + "params"] as its argument.
-    void Send(Hashtable table, string key)
+    // Sends the message named by table[key] to table[key + "target"], with table[key + "params"]
+    // as its argument.
+    static void Send(Hashtable table, string key)
     {
-        var method = table[key] as string;
-        if (method == null)
-        {
-            return;
-        }
-        var target = table.ContainsKey(key + "target") ? (GameObject)table[key + "target"] : gameObject;
-        if (target == null)
-        {
-            return;
-        }
-        target.SendMessage(method, table[key + "params"]);
+        ((GameObject)table[key + "target"]).SendMessage((string)table[key], table[key + "params"]);
     }
 }
