@@ -59,7 +59,8 @@ namespace Host
             GameObject scrollView = UI("Scroll View", world.transform, -ScreenWidth / 2f, 179f, ScreenWidth, 360f);
             ScrollRect scrollRect = scrollView.AddComponent<ScrollRect>();
             GameObject viewport = UI("Viewport", scrollView.transform, 0f, 0f, ScreenWidth, 360f);
-            UI("Content", viewport.transform, 0f, 0f, 0f, 0f);
+            scrollRect.viewport = viewport.GetComponent<RectTransform>();
+            scrollRect.content = UI("Content", viewport.transform, 0f, 0f, 0f, 0f).GetComponent<RectTransform>();
 
             GameObject bombButton = UI("BombBtn", world.transform, 491f, 440f, 200f, 200f);
             Image tipFrame = bombButton.AddComponent<Image>();

@@ -30,6 +30,12 @@ public class StartTests
             Assert.Contains("number " + i + " at", screen);
         }
         Assert.DoesNotContain("number 11 at", screen);
+        var piece = HostRun.At(screen, "piece 4");
+        string slide = "touch " + piece.x + " " + piece.y + ";move 600 " + piece.y + ";move 0 " + piece.y + ";release;";
+        game.Send(slide + slide + "wait 0.5");
+        screen = game.Screen();
+        Assert.Contains("piece 10 at", screen);
+        Assert.DoesNotContain("piece 11 at", screen);
         game.Finish();
     }
 
