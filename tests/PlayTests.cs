@@ -3,7 +3,7 @@ using Xunit;
 public class PlayTests
 {
     [Fact]
-    public void Job03b_WrongDropGoesBackAndCanBeDraggedAgain()
+    public void Job03_PlacedPieceSettlesAWrongDropGoesBack()
     {
         var game = HostRun.Open();
         string screen = game.Screen();
@@ -17,6 +17,7 @@ public class PlayTests
         screen = game.Screen();
         Assert.Contains("ProgressText: 5%", screen);
         Assert.DoesNotContain("piece 2 at", screen);
+        Assert.DoesNotContain("number 2 at", screen);
         Assert.True(HostRun.At(screen, "piece 3").x < next.x);
         Assert.Matches("\"power_slot\":\\s*1\\b", game.Prefs());
     }

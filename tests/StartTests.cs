@@ -38,16 +38,4 @@ public class StartTests
         Assert.DoesNotContain("piece 11 at", screen);
         game.Finish();
     }
-
-    [Fact]
-    public void Job03_PlacedPieceRaisesProgress()
-    {
-        var game = HostRun.Open();
-        game.Place(1);
-        string screen = game.Screen();
-        Assert.Contains("text OKBtn/ProgressText: 5%", screen);
-        Assert.DoesNotContain("piece 1 at", screen);
-        Assert.DoesNotContain("number 1 at", screen);
-        game.Finish();
-    }
 }
