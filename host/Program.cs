@@ -9,8 +9,6 @@ namespace Host
 {
     public static class Program
     {
-        const float FrameTime = 0.02f;
-
         public static int Main(string[] args)
         {
             string dataDir = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), ".polygame");
@@ -65,7 +63,7 @@ namespace Host
             switch (command)
             {
                 case "wait":
-                    int frames = (int)System.Math.Round(Number(words, 0) / FrameTime);
+                    int frames = (int)System.Math.Round(Number(words, 0) / Time.deltaTime);
                     for (int i = 0; i < frames; i++)
                     {
                         Engine.Step();

@@ -111,22 +111,18 @@ public class PolyDataModel : MonoBehaviour
             return null;
         }
 
-        Quaternion frame = Camera.main.transform.rotation;
-        GameObject polyObject = new GameObject("Poly" + faceId);
-        polyObject.layer = 10;
-        polyObject.transform.position = GetPolygonPosition(model, faceId);
         // The mesh is built in the camera's frame, so the piece turned like the camera shows the
         // face as it is seen now.
+        Quaternion frame = Camera.main.transform.rotation;
+        GameObject polyObject = FaceObject("Poly" + faceId, faceId, frame, false);
+        polyObject.layer = 10;
+        polyObject.transform.position = GetPolygonPosition(model, faceId);
         polyObject.transform.rotation = frame;
 
-        Mesh polyMesh = new Mesh();
-        SetFaceMesh(faceId, polyMesh, frame, false);
-        polyObject.AddComponent<MeshFilter>().mesh = polyMesh;
-        polyObject.AddComponent<MeshRenderer>().material = FaceMaterial(faceId);
-
+        Bounds bounds = polyObject.GetComponent<MeshFilter>().mesh.bounds;
         SphereCollider sphereCollider = polyObject.AddComponent<SphereCollider>();
-        sphereCollider.center = polyMesh.bounds.center;
-        sphereCollider.radius = polyMesh.bounds.extents.magnitude;
+        sphereCollider.center = bounds.center;
+        sphereCollider.radius = bounds.extents.magnitude;
         return polyObject;
     }
 
@@ -317,12 +313,8 @@ public class PolyDataModel : MonoBehaviour
     {
         GetFaceCenterNormal(faceId, out center, out normal);
 
-        GameObject polyObject = new GameObject("Effect" + faceId);
+        GameObject polyObject = FaceObject("Effect" + faceId, faceId, Quaternion.identity, true);
         polyObject.transform.position = center;
-        Mesh polyMesh = new Mesh();
-        SetFaceMesh(faceId, polyMesh, Quaternion.identity, true);
-        polyObject.AddComponent<MeshFilter>().mesh = polyMesh;
-        polyObject.AddComponent<MeshRenderer>().material = FaceMaterial(faceId);
         return polyObject;
     }
 
@@ -366,12 +358,18 @@ public class PolyDataModel : MonoBehaviour
         textMesh.color = numberColor;
     }
 
-    // A copy of the model's material in the face's colour.
-    Material FaceMaterial(int faceId)
+    // A new object showing the face (see SetFaceMesh) with a copy of the model's material in the
+    // face's colour.
+    GameObject FaceObject(string name, int faceId, Quaternion frame, bool worldSize)
     {
+        GameObject polyObject = new GameObject(name);
+        Mesh polyMesh = new Mesh();
+        SetFaceMesh(faceId, polyMesh, frame, worldSize);
+        polyObject.AddComponent<MeshFilter>().mesh = polyMesh;
         Material material = new Material(model.GetComponent<Renderer>().sharedMaterial);
         material.color = faceColors[faceId];
-        return material;
+        polyObject.AddComponent<MeshRenderer>().material = material;
+        return polyObject;
     }
 
     Color FaceTargetColor(int faceId, Color color)

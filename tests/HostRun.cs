@@ -153,7 +153,6 @@ public class HostRun
     {
         process.StandardInput.Close();
         process.WaitForExit();
-        process.WaitForExit(1000);
         return Output;
     }
 

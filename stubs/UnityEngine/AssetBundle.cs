@@ -65,9 +65,8 @@ namespace UnityEngine
             }
             if (!m_Loaded.TryGetValue(name, out GameObject prefab))
             {
-                prefab = new GameObject(name);
+                prefab = new GameObject(m_Names.Find(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)));
                 prefab.isPrefab = true;
-                prefab.name = m_Names.Find(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
                 BuildNode(prefab, root);
                 m_Loaded[name] = prefab;
             }

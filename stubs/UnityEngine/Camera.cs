@@ -23,7 +23,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in Engine.AllGameObjects)
                 {
-                    if (go == null || !go.activeInHierarchy || go.tag != "MainCamera")
+                    if (!go.activeInHierarchy || go.tag != "MainCamera")
                     {
                         continue;
                     }

@@ -1,15 +1,15 @@
 // Stand-in for Unity's engine (UnityEngine): how Object.Instantiate copies. A GameObject tree is
 // copied with every component and every component field (public or private, up to the engine's
 // base classes). A reference to a GameObject or component inside the copied tree is pointed at its
-// copy, one outside stays; lists and arrays are new ones, UnityEvents and [Serializable] classes of
-// the game are copied too (their listeners / fields remapped the same way); other values are
-// shared. Meshes and materials are shared (MeshFilter / Renderer copy them on write).
+// copy (a delegate bound to one is bound to the copy), one outside stays; lists and arrays are new
+// ones, [Serializable] classes of this assembly (UnityEvents among them) are copied too, their
+// fields remapped the same way; other values are shared. Meshes and materials are shared
+// (MeshFilter / Renderer copy them on write).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -101,12 +101,6 @@ namespace UnityEngine
             if (value is Object)
             {
                 return value;
-            }
-            if (value is UnityEvent unityEvent)
-            {
-                UnityEvent eventCopy = unityEvent.CloneRemapped(o => map.TryGetValue(o, out object m) ? (Object)m : o);
-                map[value] = eventCopy;
-                return eventCopy;
             }
             if (value is Delegate d)
             {

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine.Events): UnityAction and UnityEvent, a plain list of
-// listeners called in the order they were added.
+// listeners called in the order they were added. Serializable as in Unity: Instantiate copies an
+// event with its listeners, one bound to an object inside the copied tree bound to the copy.
 using System;
 using System.Collections.Generic;
 
@@ -7,6 +8,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
+    [Serializable]
     public class UnityEvent
     {
         readonly List<UnityAction> m_Listeners = new List<UnityAction>();
@@ -14,25 +16,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             m_Listeners.Add(call);
-        }
-
-        /// <summary>
-        /// Stand-in's own, for Instantiate: a new event of the same type whose listeners are
-        /// bound to map(target) when their target is a UnityEngine.Object (a listener on a
-        /// component inside the copied tree then calls the copy, as Unity's persistent calls do).
-        /// </summary>
-        internal UnityEvent CloneRemapped(Func<Object, Object> map)
-        {
-            UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType());
-            foreach (UnityAction call in m_Listeners)
-            {
-                Object target = call.Target as Object;
-                Object mapped = target is null ? null : map(target);
-                copy.m_Listeners.Add(mapped is null || ReferenceEquals(mapped, target)
-                    ? call
-                    : (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), mapped, call.Method));
-            }
-            return copy;
         }
 
         public void Invoke()

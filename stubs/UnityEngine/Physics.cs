@@ -78,7 +78,7 @@ namespace UnityEngine
             List<RaycastHit> hits = new List<RaycastHit>();
             foreach (GameObject go in Engine.AllGameObjects)
             {
-                if (go == null || !go.activeInHierarchy)
+                if (!go.activeInHierarchy)
                 {
                     continue;
                 }

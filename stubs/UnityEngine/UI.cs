@@ -27,6 +27,7 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
 
+        [System.Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
