@@ -486,6 +486,14 @@ public class GameManager : MonoBehaviour
         {
             return;
         }
+        // In AR the same button (its close sprite) leaves AR.
+        if (isARMode)
+        {
+            arManager.StopARSession(gestureManager, mainGameObject);
+            isARMode = false;
+            uiManager.EnableARPanel(false, true);
+            return;
+        }
 
         string iconName = NativeManager.GetPathInPersist("Thumbnail", modelName + ".png");
         captureStillImage.Capture(iconName);
@@ -998,12 +1006,6 @@ public class GameManager : MonoBehaviour
             yield break;
         }
 
-        // Guess only covers faces up to the last full block of 10. With 47 faces the cutoff is 47
-        // - 7 = 40, so guess does nothing once the bar starts at 40 or later.
-        if (bottomStartId >= dataModel.totalFaceCount - dataModel.totalFaceCount % 10)
-        {
-            yield break;
-        }
         isGuessRoutine = true;
         // The delays are spread over 3 seconds of remaining faces. For example, 60 remaining gives
         // 0.05 s per step. The 3.5 s wait below lets the last fade finish before input is
@@ -1026,7 +1028,7 @@ public class GameManager : MonoBehaviour
             {
                 continue;
             }
-            dataModel.FadeInFaceEffect(i, i + 1, i * intervalsTime, PolyDataModel.correctColor, false);
+            dataModel.FadeInFaceEffect(i, i + 1, (i - bottomStartId) * intervalsTime, PolyDataModel.correctColor, false);
             paintedFaces.Add(i);
             dataModel.remainFaceCount--;
             UpdateUIStatus();
@@ -1196,14 +1198,15 @@ public class GameManager : MonoBehaviour
             yield return new WaitForSeconds(4.0f);
         }
 
+        // Saved first: the share canvas counts the models left for Next from the saved progress.
+        SavePaintData();
+
         uiManager.FadeInShareCanvas();
         //auto rotate + Edge Scroll on
         gestureManager.EnableGesture(true);
 
         //modify Pano 0
         gestureManager.tbOrbit.IdealPanOffset = new Vector3(0f, -0.5f, 0f);
-
-        SavePaintData();
     }
 
     void OnBannerSHowCallBack()
@@ -1514,8 +1517,11 @@ public class GameManager : MonoBehaviour
         string progressJson = ProgressJson();
     }
 
+    // Writes the saved faces at once, with faceId just placed, in SavePaintData's format.
     void UpdatePaintData(int faceId)
     {
+        var paintFilePath = NativeManager.GetPathInPersist(".pad", modelName + ".dat");
+        File.WriteAllText(paintFilePath, string.Join(",", paintedFaces) + ",");
     }
     #endregion
 
@@ -1726,6 +1732,7 @@ public class GameManager : MonoBehaviour
     public void OnClickDebugPanel()
     {
         debugPanel.SetActive(false);
+        UIEvent.instance.galleryCanvas.GetComponent<Canvas>().enabled = false;
         const string debugPackageName = "update_190411";
         const string debugModelName = "id00000013";
         const string packagePath = "packagePath";

@@ -133,7 +133,7 @@ public class PolyDataModel : MonoBehaviour
     public bool CloneFaceToMesh(int faceId, Mesh polyMesh, bool worldSpace = false)
     {
         Quaternion frame = worldSpace ? Quaternion.identity : Camera.main.transform.rotation;
-        return SetFaceMesh(faceId, polyMesh, frame, false);
+        return SetFaceMesh(faceId, polyMesh, frame, worldSpace);
     }
 
     /// <summary>

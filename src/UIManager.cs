@@ -991,7 +991,7 @@ public class UIManager : MonoBehaviour {
 
     void StartGuessRoutine()
     {
-        StartCoroutine(gameManager.GuessRoutine());
+        gameManager.GuessSuccessToPaint();
     }
 
     IEnumerator GuessFailed()

@@ -76,10 +76,14 @@ public class GalleryCameraTests
         string screen = game.Screen();
         Assert.Contains("text OKBtn/ProgressText: 0%", screen);
         Assert.Contains("piece 1 at", screen);
-        game.Send("click BackBtn;wait 3");
+        // The last model with no saved progress: its share screen has no Next.
+        screen = game.Complete();
+        Assert.Contains("button HomeBtn", screen);
+        Assert.DoesNotContain("NextBtn", screen);
+        game.Send("click HomeBtn;wait 3");
         screen = game.Screen();
         Assert.Contains("text Item_1/Progress: 100%", screen);
-        Assert.Contains("text Item_2/Progress: 0%", screen);
+        Assert.Contains("text Item_2/Progress: 100%", screen);
         Assert.True(File.Exists(game.File(".pad/id00000014.dat")));
         game.Finish();
     }

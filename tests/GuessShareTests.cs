@@ -60,16 +60,17 @@ public class GuessShareTests
         Assert.Contains("\"DICEGuessPrice\": 600", game.Prefs());
     }
 
-    // The cube's last block is partial (faces 11, 12): a right guess there paints nothing.
+    // The cube's last block is partial (faces 11, 12): a right guess there completes the model too.
     [Fact]
-    public void Guess_AtTheLastPartialBlockPaintsNothing()
+    public void Guess_AtTheLastPartialBlockCompletesTheModel()
     {
         var game = HostRun.Open(item: "Item_2");
         game.Send("click BombBtn;wait 4;click GuessBtn;wait 1");
         Assert.Equal(7, Count(game.Screen(), "image InputField(Clone)"));
-        game.Send("type ICE CUBE;click GuessCheckBtn;wait 6;pause");
-        Assert.Contains("\"id00000014_Progress\": 0.8333", game.Prefs());
-        Assert.Equal("0,1,2,3,4,5,6,7,8,9,", System.IO.File.ReadAllText(game.File(".pad/id00000014.dat")));
+        game.Send("type ICE CUBE;click GuessCheckBtn;wait 18");
+        Assert.Contains("button HomeBtn", game.Screen());
+        Assert.Contains("\"id00000014_Progress\": 1", game.Prefs());
+        Assert.Equal("0,1,2,3,4,5,6,7,8,9,10,11,", System.IO.File.ReadAllText(game.File(".pad/id00000014.dat")));
     }
 
     // Faces of the block placed before the guess are counted once: 100%, not 130%.
@@ -81,7 +82,10 @@ public class GuessShareTests
         {
             game.Place(i);
         }
-        game.Send("click GuessBtn;wait 1;type DICE;click GuessCheckBtn;wait 14;click HomeBtn;wait 3");
+        game.Send("click GuessBtn;wait 1;type DICE;click GuessCheckBtn;wait 14");
+        // A used guess shows the limited-time offer, as a bomb does.
+        Assert.Contains("button OnePurchaseBtn", game.Screen());
+        game.Send("click HomeBtn;wait 3");
         Assert.Contains("text Item_1/Progress: 100%", game.Screen());
         game.Finish();
         Assert.Equal(20, System.IO.File.ReadAllText(game.File(".pad/id00000013.dat")).Split(',', StringSplitOptions.RemoveEmptyEntries).Length);

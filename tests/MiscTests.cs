@@ -60,6 +60,7 @@ public class MiscTests
         game.Send("wait 3;click DebugBtn;wait 3");
         string screen = game.Screen();
         Assert.DoesNotContain("DebugBtn", screen);
+        Assert.DoesNotContain("Item_1", screen);
         Assert.Contains("number 10 at", screen);
         game.Send("click BombBtn;wait 5");
         Assert.Contains("text OKBtn/ProgressText: 50%", game.Screen());

@@ -19,6 +19,7 @@ public class PlayTests
         Assert.DoesNotContain("piece 2 at", screen);
         Assert.DoesNotContain("number 2 at", screen);
         Assert.True(HostRun.At(screen, "piece 3").x < next.x);
+        Assert.Equal("1,", System.IO.File.ReadAllText(game.File(".pad/id00000013.dat")));
         Assert.Matches("\"power_slot\":\\s*1\\b", game.Prefs());
     }
 

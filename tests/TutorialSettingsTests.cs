@@ -91,7 +91,7 @@ public class TutorialSettingsTests
         Assert.Contains("text TutorialComplateText", screen);
         game.Send("wait 5;click NextBtn;wait 4;click BombBtn;wait 5;click BombBtn;wait 10");
         screen = game.Screen();
-        Assert.Contains("button NextBtn", screen);
+        Assert.Contains("button HomeBtn", screen);
         Assert.DoesNotContain("TutorialComplate", screen);
         Assert.Matches("\"id00000014_Progress\": 1\\b", game.Prefs());
     }
