@@ -187,15 +187,13 @@ public class GameManager : MonoBehaviour
         return results.Count > 0;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (mainGameObject == null)
         {
             return;
         }
         UpdateUIStatus();
-        // Input is read in FixedUpdate, so a press is classified only on physics steps. On a frame
-        // with no physics step, a down or up event can be skipped.
         if (Input.GetMouseButtonDown(0))
         {
             if (uiManager.isMoving)
@@ -721,6 +719,7 @@ public class GameManager : MonoBehaviour
         if (modelPrefab == null)
         {
             Debug.Log("Fail to load model");
+            loadedAssetBundle.Unload(true);
             return;
         }
 

@@ -74,14 +74,16 @@ public class GestureManager : MonoBehaviour
     public void SetZoomFactor(float zoomFactor)
     {
         // Keeps the caller's smoothing setting so RestoreZoom can put it back after the forced
-        // smooth zoom has had a second to run.
-        smoothZoom = tbPinchZoom.smoothZooming;
+        // smooth zoom has had a second to run; a call within that second keeps the saved one.
+        if (!IsInvoking("RestoreZoom"))
+        {
+            smoothZoom = tbPinchZoom.smoothZooming;
+        }
         tbPinchZoom.smoothZooming = true;
         // The target zoom is a multiple of minZoomAmount, so a factor of 2 asks for twice the
         // minimum.
         tbPinchZoom.IdealZoomAmount = tbPinchZoom.minZoomAmount * zoomFactor;
-        // A second SetZoomFactor within this second overwrites the saved value with the forced
-        // true, so smoothing then stays on.
+        CancelInvoke("RestoreZoom");
         Invoke("RestoreZoom", 1f);
     }
 

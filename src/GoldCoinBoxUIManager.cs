@@ -19,7 +19,7 @@ public class GoldCoinBoxUIManager : MonoBehaviour {
         GoldCoinsBox.getGoldCoinOfBox += GetGold;
     }
 
-    void OnDestroy()
+    void OnDisable()
     {
         GoldCoinsBox.refreshUI -= RefreshUI;
         GoldCoinsBox.getGoldCoinOfBox -= GetGold;

@@ -200,7 +200,7 @@ public class GoldCoinsBox : MonoBehaviour {
     public bool CheckIsNewDay()
     {
         // Date is split into year, month and day strings to compare each against the saved parts.
-        string timeString = System.DateTime.Now.ToString("yyyy:MM:dd");
+        string timeString = System.DateTime.Now.ToString("yyyy':'MM':'dd");
         string[] timeArray = timeString.Split(':');
         year = timeArray[0];
         month = timeArray[1];

@@ -15,8 +15,7 @@ public class ReadJson : MonoBehaviour {
     public static ReadJson Instance;
 
     /// <summary>
-    /// Static, so it outlives this component; loading again re-adds the same IDs and Add throws on
-    /// the duplicate key.
+    /// Static, so it outlives this component; loading again sets the same IDs again.
     /// </summary>
     public static Dictionary<string, object> answerDic = new Dictionary<string, object>();
 
@@ -43,7 +42,7 @@ public class ReadJson : MonoBehaviour {
         byte[] data = UnityTools.LoadStreamingAssetFile("Answer.json");
 
         //字节数据转换成字符串
-        string jsonDataStr = Encoding.Default.GetString(data);
+        string jsonDataStr = Encoding.UTF8.GetString(data);
 
         Dictionary<string, object> jsonObject = Json.Deserialize(jsonDataStr) as Dictionary<string, object>;
 
@@ -61,7 +60,7 @@ public class ReadJson : MonoBehaviour {
             answer.ID = answerDetail["ID"].ToString();
             answer.Name = answerDetail["Name"].ToString();
 
-            answerDic.Add(answer.ID, answer.Name);
+            answerDic[answer.ID] = answer.Name;
         }
     }
 

@@ -305,8 +305,6 @@ public class RemoteConfig
 	/// 插屏间隔
 	/// </summary>
 	public static int InterstitialInterval { 
-		// The local fallback is 2, but HandleUpdatedEventHandler falls back to 25, so the stored
-		// value jumps from 2 to 25 after the first update if the remote key is missing.
 		get { return PlayerPrefs.GetInt(android_An_Insterstitial_time_key, 2); }
 		set { 
 			PlayerPrefs.SetInt(android_An_Insterstitial_time_key, value); 
@@ -401,7 +399,7 @@ public class RemoteConfig
 		GuessWordPriceStack = RemoteSettings.GetInt(android_An_Gess_gold_key, 200);
 
 		TemplateDailyUpdate = RemoteSettings.GetInt(android_An_template_update, 2);
-		InterstitialInterval = RemoteSettings.GetInt(android_An_Insterstitial_time_key, 25);
+		InterstitialInterval = RemoteSettings.GetInt(android_An_Insterstitial_time_key, 2);
 
 		GoldNotEnoughGiftInterval = RemoteSettings.GetInt(android_An_Reward_Gold_4_key, 90);
 		GoldEnoughGiftItemInterval = RemoteSettings.GetInt(android_An_Reward_Gold_2_key, 180);

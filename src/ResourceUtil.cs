@@ -185,7 +185,7 @@ public class ResourceUtil : MonoBehaviour {
         byte[] bytes;
         bytes = PELRINO.UnityTools.LoadStreamingAssetFile("local.json");
 
-        string jsonPath = Encoding.Default.GetString(bytes);
+        string jsonPath = Encoding.UTF8.GetString(bytes);
 
         ReadJason(jsonPath);
 
@@ -256,7 +256,7 @@ public class ResourceUtil : MonoBehaviour {
         byte[] bytes;
         bytes = PELRINO.UnityTools.LoadStreamingAssetFile("local.json");
 
-        string fileString = Encoding.Default.GetString(bytes);
+        string fileString = Encoding.UTF8.GetString(bytes);
 
         // Reads back the copy just written to itemListPath, not the package file.
         yield return StartCoroutine(AndroidReadJsonPath(itemListPath));

@@ -8,7 +8,7 @@ public class RewardVideoButtonAnimationController : MonoBehaviour
     void Start()
     {
         // GPAdsManager.instance must exist before this Start runs; closing the video then resets
-        // the button early, before the timer fires.
+        // the button early and cancels the timer.
         GPAdsManager.instance.OnCloseRewardVideo += ResetBtnState;
         this.GetComponent<Button>().onClick.AddListener(OnClick);
     }
@@ -17,8 +17,8 @@ public class RewardVideoButtonAnimationController : MonoBehaviour
     {
         animator.Play("Loading");
         this.GetComponent<Button>().interactable = false;
-        // The 8-second timer is not cancelled when the video closes, so it still calls
-        // AutoPlayRewardVideo(false) and resets the button afterwards.
+        // If the video has not closed within 8 seconds, auto play is cancelled and the button
+        // reset.
         TimerSchedule.Schedule(this, 8, () =>
         {
             GPAdsManager.instance.AutoPlayRewardVideo(false);
@@ -29,6 +29,7 @@ public class RewardVideoButtonAnimationController : MonoBehaviour
        
     void ResetBtnState()
     {
+        StopAllCoroutines();
         animator.Play("Idle");
         this.GetComponent<Button>().interactable = true;
     }

@@ -95,7 +95,6 @@ public class UIManager : MonoBehaviour {
     private Vector3 bottomBarPos;
     private float timer;
 
-    [HideInInspector]
     public int commentBoxPopUps {
         get { 
             return PlayerPrefs.GetInt("CommentBoxPopUps", 0); 
@@ -813,18 +812,18 @@ public class UIManager : MonoBehaviour {
 		{
 			GoldBoxPanel.GetComponent<Popup>().Close(0.2f);
 		}
+		CancelInvoke("DisableBottomBar");
 		EnableBottombarDrag(true);
 	}
 
 	public void OpenGuessPanel()
 	{
-        // A guess paid by a watched ad opens the panel without charging, and the reward type is
-        // cleared so it cannot be used twice.
+        // A guess paid by a watched ad opens the panel without charging; the reward type is kept
+        // until the guess is checked or cancelled, which clear it so it cannot be used twice.
         if (GPAdsManager.rewardType == GPAdsManager.RewardType.Guess)
         {
             GuessPanel = OpenPopup(guessPanel_Pre, ClickGuessOk, ClickGuessCancel);
             OpenGuessToCloseAllUI();
-            GPAdsManager.rewardType = GPAdsManager.RewardType.Normal;
             Analytics.LogFacebookFirebaseEvent("Usage_Guess", null);
         }else if(GuessNumber >= 1 || GoldManager.Instance.goldNum >= GuessPrice)
         {
@@ -1040,6 +1039,7 @@ public class UIManager : MonoBehaviour {
 			GuessPanel.GetComponent<Popup>().Close(0.2f);
 		}
         PELRINO.CommomUtils.HideSoftKeyboard();
+        CancelInvoke("DisableBottomBar");
         EnableBottombarDrag(true);
         GuessOverToOpenAllUI();
 	}
@@ -1118,7 +1118,7 @@ public class UIManager : MonoBehaviour {
             rewardGold_Button.gameObject.SetActive(false);
             RefreshRewardTime();
         }
-        else if (GPAdsManager.rewardType == GPAdsManager.RewardType.Guess)
+        else if (GPAdsManager.rewardType == GPAdsManager.RewardType.Guess && null == GuessPanel)
         {
             GPAdsManager.rewardType = GPAdsManager.RewardType.Normal;
             HideRewardGuessButton();
@@ -1223,7 +1223,8 @@ public class UIManager : MonoBehaviour {
     {
         StopCoroutine("Timer");
         // Low on bombs and gold uses the "not enough" interval, halved if a full interval already
-        // passed; otherwise the time already counted is subtracted from the "enough" interval.
+        // passed; otherwise the "enough" interval, which Timer counts on from the time already
+        // counted.
         if (BombNumber <= 0 && GoldManager.Instance.goldNum <= 200)
         {
             if(refrashTimer >= RemoteConfig.GoldNotEnoughGiftInterval)
@@ -1238,7 +1239,7 @@ public class UIManager : MonoBehaviour {
         }
         else if (BombNumber > 0 || GoldManager.Instance.goldNum >= 200)
         {
-            StartCoroutine("Timer", (int)(RemoteConfig.GoldEnoughGiftItemInterval - refrashTimer));
+            StartCoroutine("Timer", RemoteConfig.GoldEnoughGiftItemInterval);
         }
     }
 
@@ -1299,8 +1300,7 @@ public class UIManager : MonoBehaviour {
         popUps.transform.localScale = Vector3.zero;
         popUps.transform.SetParent(m_canvas.transform, false);
         popUps.GetComponent<Popup>().Open(Ok, Cancel);
-        // Dragging is turned off only after the popup opens; a cancel within 0.6 seconds is
-        // overridden when this fires.
+        // Dragging is turned off only after the popup opens; a cancel before then calls this off.
         Invoke("DisableBottomBar", 0.6f);
         return popUps;
     }
@@ -1341,7 +1341,6 @@ public class UIManager : MonoBehaviour {
 
     [HideInInspector]
     public string modelName;
-    [HideInInspector]
     private void OnApplicationQuit()
     {
 

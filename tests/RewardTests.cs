@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -33,30 +34,37 @@ public class RewardTests
     }
 
     // Low on bombs and gold: 90 s. A bomb paid with gold 100 s into the 180 s count leaves the
-    // player low with more than a low interval counted: the offer comes at once.
+    // player low with more than a low interval counted: the offer comes at once. Paid 60 s in,
+    // leaving enough gold, the offer still comes at 180 s.
     [Fact]
-    public void Job12_IntervalWhenLowAndWhenLowAfterAFullInterval()
+    public void Job12_IntervalWhenLowWhenLowAfterAFullIntervalAndAfterAGoldChange()
     {
         var low = HostRun.Open(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":100");
         var late = HostRun.Open(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":400");
+        var paid = HostRun.Open(HostRun.TutorialsDone + ",\"bombNumber\":0");
         low.Send("wait 82");
         late.Send("wait 97");
+        paid.Send("wait 60;click BombBtn;wait 65");
         Assert.DoesNotContain("RewardGoldBtn", low.Screen());
         Assert.DoesNotContain("RewardGoldBtn", late.Screen());
+        Assert.DoesNotContain("RewardGoldBtn", paid.Screen());
         low.Send("wait 10");
         late.Send("click BombBtn;wait 3");
+        paid.Send("wait 55");
         Assert.Contains("button RewardGoldBtn", low.Screen());
         string screen = late.Screen();
         Assert.Contains("GoldNumberText: 200", screen);
         Assert.Contains("button RewardGoldBtn", screen);
+        Assert.Contains("button RewardGoldBtn", paid.Screen());
         low.Finish();
         late.Finish();
+        paid.Finish();
     }
 
     [Fact]
     public void Job13_RewardGuessOpensTheGuessPanelWithoutCharge()
     {
-        var game = HostRun.Open(HostRun.TutorialsDone + ",\"GuessNumber\":0,\"GoldNumber\":100", item: "Item_2");
+        var game = HostRun.Open(HostRun.TutorialsDone + ",\"GuessNumber\":0,\"GoldNumber\":200", item: "Item_2");
         game.Send("click BombBtn;wait 4");
         string screen = game.Screen();
         Assert.Contains("ProgressText: 83%", screen);
@@ -67,15 +75,19 @@ public class RewardTests
         Assert.DoesNotContain("RewardGuessBtn", screen);
         game.Send("type ICECUBE;click GuessCheckBtn;wait 8");
         string prefs = game.Prefs();
-        Assert.Matches("\"GoldNumber\": 100\\b", prefs);
+        Assert.Matches("\"GoldNumber\": 200\\b", prefs);
         Assert.Matches("\"GuessNumber\": 0\\b", prefs);
         Assert.Contains("\"ICE CUBEHasWhatchRewardGuess\": 1", prefs);
     }
 
+    // Closed at once, the box leaves the pieces draggable. The ad's 8 s fallback ends with the ad.
     [Fact]
     public void Job14_GoldBoxEmptiedByTwoAdsIntoTheBalance()
     {
         var game = HostRun.Open(HostRun.TutorialsDone + ",\"GoldNumberOfPool\":300", Day(DateTime.Now));
+        game.Send("click GoldBoxBtn;click GoldBoxCloseBtn;wait 1");
+        game.Place(1);
+        Assert.Contains("ProgressText: 5%", game.Screen());
         game.Send("click GoldBoxBtn;wait 1");
         string screen = game.Screen();
         Assert.Contains("GoldBoxNumberText: 300", screen);
@@ -88,7 +100,9 @@ public class RewardTests
         screen = game.Screen();
         Assert.Contains("GoldNumberText: 900", screen);
         Assert.DoesNotContain("button GoldBoxBtn", screen);
+        game.Send("wait 3");
         Assert.Matches("\"GoldNumberOfPool\": 0\\b", game.Prefs());
+        Assert.DoesNotContain("auto-play rewarded video False", game.Output);
     }
 
     [Fact]
@@ -161,7 +175,12 @@ public class RewardTests
             box.ResetData();
             Assert.Equal(1, box.RewardNumToGetGoldOfPool());
             SaveDay(DateTime.Now.AddDays(-1));
+            var culture = CultureInfo.CurrentCulture;
+            var dotTime = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            dotTime.DateTimeFormat.TimeSeparator = ".";
+            CultureInfo.CurrentCulture = dotTime;
             box.ResetData();
+            CultureInfo.CurrentCulture = culture;
             Assert.Equal(0, box.Cur_GoldCoinsNumber);
             Assert.Equal(0, box.alreadySeenAdsNum);
             box.AddGoldPoolNum(100);

@@ -132,7 +132,7 @@ public class TutorialSettingsTests
     public class Rules
     {
         // The remote update copies each remote value into PlayerPrefs; a missing key stores the
-        // handler's default, which for An_Insterstitialtime (25) is not the getter's (2).
+        // handler's default, the same as the getter's (An_Insterstitialtime: 2).
         [Fact]
         public void RemoteConfig_UpdateCopiesValuesAndDefaults()
         {
@@ -149,7 +149,7 @@ public class TutorialSettingsTests
             Assert.Equal(1, PlayerPrefs.GetInt("an_rewardgethint"));
             Assert.Equal(180, PlayerPrefs.GetInt("An_Rewardgold2"));
             Assert.Equal(100, PlayerPrefs.GetInt("An_Rewardgoldnumber"));
-            Assert.Equal(25, RemoteConfig.InterstitialInterval);
+            Assert.Equal(2, PlayerPrefs.GetInt("An_Insterstitialtime"));
             Assert.Contains("\"An_Bombpower\": 5", File.ReadAllText(Path.Combine(Application.persistentDataPath, "playerprefs.json")));
         }
     }

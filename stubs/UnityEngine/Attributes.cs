@@ -11,6 +11,7 @@ namespace UnityEngine
         }
     }
 
+    [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute
     {
     }

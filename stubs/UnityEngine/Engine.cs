@@ -252,6 +252,16 @@ namespace UnityEngine
             s_Invokes.Add(new PendingInvoke { owner = owner, methodName = methodName, due = CoreTime + delay });
         }
 
+        internal static bool HasInvoke(MonoBehaviour owner, string methodName)
+        {
+            return s_Invokes.Exists(i => ReferenceEquals(i.owner, owner) && i.methodName == methodName);
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            s_Invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && i.methodName == methodName);
+        }
+
         // Invokes fire while their script exists, active or not.
         static void RunInvokes()
         {

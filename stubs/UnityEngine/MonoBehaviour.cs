@@ -20,6 +20,17 @@ namespace UnityEngine
             Engine.AddInvoke(this, methodName, time);
         }
 
+        /// <summary>Drops the method's pending Invokes.</summary>
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvoke(this, methodName);
+        }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Engine.HasInvoke(this, methodName);
+        }
+
         /// <summary>Runs the routine at once up to its first yield.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
