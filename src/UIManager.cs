@@ -620,6 +620,11 @@ public class UIManager : MonoBehaviour {
 
     public void EnableBottombarDrag(bool enabled)
 	{
+		// Enabling calls off the disable that OpenPopup has put off.
+		if (enabled)
+		{
+			CancelInvoke("DisableBottomBar");
+		}
 		foreach (Transform child in bottomBar.transform)
 		{
 			child.GetComponent<Collider>().enabled = enabled;
@@ -812,7 +817,6 @@ public class UIManager : MonoBehaviour {
 		{
 			GoldBoxPanel.GetComponent<Popup>().Close(0.2f);
 		}
-		CancelInvoke("DisableBottomBar");
 		EnableBottombarDrag(true);
 	}
 
@@ -1039,7 +1043,6 @@ public class UIManager : MonoBehaviour {
 			GuessPanel.GetComponent<Popup>().Close(0.2f);
 		}
         PELRINO.CommomUtils.HideSoftKeyboard();
-        CancelInvoke("DisableBottomBar");
         EnableBottombarDrag(true);
         GuessOverToOpenAllUI();
 	}
