@@ -688,7 +688,7 @@ public class GameManager : MonoBehaviour
         string fullPath = modelInfo[packagePath] as string;
         packageName = fullPath; // Save info
         this.modelName = modelInfo[modelName] as string; // Save info
-        string modelType0 = modelInfo.ContainsKey(modelType) ? modelInfo[modelType] as string : null;
+        string loadedModelType = modelInfo.ContainsKey(modelType) ? modelInfo[modelType] as string : null;
 
         //Use Guide animate
         if (PlayerPrefs.HasKey(this.modelName + CommonConstants.Progress))
@@ -742,7 +742,7 @@ public class GameManager : MonoBehaviour
             Tutorial.Instance.mainGameObject = mainGameObject;
             // Progress is the fraction placed. For example, 120 faces with 30 remaining gives 1 -
             // 30/120 = 0.75. Interstitials are skipped for already finished models.
-            var progress = 1 - (float)dataModel.remainFaceCount / (float)dataModel.totalFaceCount;
+            var progress = 1 - (float)dataModel.remainFaceCount / dataModel.totalFaceCount;
 
             //fill state ads
             bool hasFillAd = GPAdsManager.instance.IsAviableInterstitial() && !IsRemoveAds() && progress < 1.0f;
@@ -750,7 +750,7 @@ public class GameManager : MonoBehaviour
             // modelType "1" before it once that model's Template_Reward key is 1.
             if (Tutorial.Instance.LoadTutorial1IsComplate())
             {
-                if (modelType0 == "0")
+                if (loadedModelType == "0")
                 {
                     if (hasFillAd)
                     {
@@ -763,7 +763,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                if (modelType0 == "1")
+                if (loadedModelType == "1")
                 {
                     if (PlayerPrefs.HasKey(this.modelName + CommonConstants.Template_Reward) && PlayerPrefs.GetInt(this.modelName + CommonConstants.Template_Reward) == 1)
                     {
@@ -841,7 +841,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public static bool IsRemoveAds()
     {
-        return PlayerPrefs.GetInt("removeAds", 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt("removeAds", 0) == 1;
     }
 
     void OnMouseDownCallback(MovePolygon sender)
@@ -972,7 +972,6 @@ public class GameManager : MonoBehaviour
             child.eulerAngles = Vector3.zero;
 
             //MOVE TO PAINT EFFECT
-            int faceIdCopy = faceId;
             Sequence sequence = DOTween.Sequence();
             // The piece first flies to a point 0.5 units out along the face normal, then settles
             // onto the face in 0.5 s. remainFaceCount only drops when the second move ends.
@@ -986,9 +985,9 @@ public class GameManager : MonoBehaviour
             sequence.Append(child.DOMove(targetPos, 0.5f)
                 .OnComplete(() =>
                 {
-                    dataModel.DrawFace(faceIdCopy, PolyDataModel.correctColor, true);
+                    dataModel.DrawFace(faceId, PolyDataModel.correctColor, true);
                     //hide childe number
-                    dataModel.RemoveNumberDecal(mainGameObject.transform, faceIdCopy);
+                    dataModel.RemoveNumberDecal(mainGameObject.transform, faceId);
                     //TWEEN END
                     dataModel.remainFaceCount--;
                     Destroy(child.gameObject);
@@ -1009,7 +1008,7 @@ public class GameManager : MonoBehaviour
         // The delays are spread over 3 seconds of remaining faces. For example, 60 remaining gives
         // 0.05 s per step. The 3.5 s wait below lets the last fade finish before input is
         // unlocked.
-        var intervalsTime = 3f / (float)dataModel.remainFaceCount;
+        var intervalsTime = 3f / dataModel.remainFaceCount;
         MovePolygon.isAnimating = true;
         isBombRoutine = true;
         gestureManager.EnableGesture(true);
@@ -1035,8 +1034,7 @@ public class GameManager : MonoBehaviour
         }
         // Moves the bar to the last partial block, e.g. 40 for 47 faces, so the next InitBottomBar
         // offers the remainder.
-        bottomStartId = dataModel.totalFaceCount - dataModel.totalFaceCount % 10;
-        float delay = (dataModel.totalFaceCount - bottomStartId) * 0.05f;
+        bottomStartId = dataModel.totalFaceCount - dataModel.totalFaceCount % UIManager.maxElementCount;
 
         yield return new WaitForSeconds(3.5f);
         MovePolygon.isAnimating = false;
@@ -1133,7 +1131,7 @@ public class GameManager : MonoBehaviour
     void FinishPlaceCallback()
     {
         // Effect0 plays when exactly 10 faces have been placed.
-        if (dataModel.totalFaceCount - dataModel.remainFaceCount == 10 && !(isARMode || isARMode))
+        if (dataModel.totalFaceCount - dataModel.remainFaceCount == 10 && !isARMode)
         {
             effectManager.PlayEffect0();
         }
@@ -1328,7 +1326,7 @@ public class GameManager : MonoBehaviour
 
     private void UpdateUIStatus()
     {
-        var progress = 1 - (float)dataModel.remainFaceCount / (float)dataModel.totalFaceCount;
+        var progress = 1 - (float)dataModel.remainFaceCount / dataModel.totalFaceCount;
 
         uiManager.UpdateProgress(progress);
 
@@ -1385,7 +1383,7 @@ public class GameManager : MonoBehaviour
         CreatCaptureCamera();
         UpdateUIStatus();
 
-        float progress = 1 - (float)dataModel.remainFaceCount / (float)dataModel.totalFaceCount;
+        float progress = 1 - (float)dataModel.remainFaceCount / dataModel.totalFaceCount;
         // finish 
         if (progress >= 1.0f)
         {
@@ -1419,16 +1417,12 @@ public class GameManager : MonoBehaviour
         // The bar always starts on a multiple of 10 taken from the painted count. For example, 23
         // painted faces give 23 / 10 * 10 = 20, so faces 20 to 29 are offered next. Faces already
         // painted in that range become blanks, not pieces.
-        bottomStartId = paintedFaces.Count / 10 * 10;
+        bottomStartId = paintedFaces.Count / UIManager.maxElementCount * UIManager.maxElementCount;
 
         int j = 0;
 
-        int trueBottomElement = UIManager.maxElementCount;
-
-        int totalRestElement = paintedFaces.Count;
-
         uiManager.bottomBarWidth = 0;
-        for (int i = bottomStartId; i < bottomStartId + trueBottomElement; i++)
+        for (int i = bottomStartId; i < bottomStartId + UIManager.maxElementCount; i++)
         {
             GameObject obj = dataModel.ExtractPolyObjectFromFaceId(i);
 
@@ -1513,7 +1507,7 @@ public class GameManager : MonoBehaviour
         }
         File.WriteAllText(paintFilePath, sb.ToString());
 
-        string progressJson = ProgressJson();
+        ProgressJson();
     }
 
     // Writes the saved faces at once, with faceId just placed, in SavePaintData's format.
@@ -1606,7 +1600,7 @@ public class GameManager : MonoBehaviour
         string iconName = NativeManager.GetPathInPersist("Thumbnail", modelName + ".png");
         Dictionary<string, object> progressInfo = new Dictionary<string, object>();
         progressInfo.Add("icon", iconName);
-        float progress = 1 - (float)dataModel.remainFaceCount / (float)dataModel.totalFaceCount;
+        float progress = 1 - (float)dataModel.remainFaceCount / dataModel.totalFaceCount;
         progressInfo.Add("progress", progress);
         // Progress is saved under modelName + Progress. OnLoadModelCallback reads it to decide on
         // the guess tip.
@@ -1649,11 +1643,10 @@ public class GameManager : MonoBehaviour
             uiManager.BombNumber++;
             PELRINO.CommomUtils.Vibrator(100);
             effectManager.PlayFullCapacityEffect();
-            var duration = effectManager.effect_FullCapacity.GetComponent<ParticleSystem>().main.duration;
             slot = 0;
         }
 
-        uiManager.bombSchedule_Image.fillAmount = (float)slot / (float)RemoteConfig.PaintPiecesToGiftBomb;
+        uiManager.bombSchedule_Image.fillAmount = (float)slot / RemoteConfig.PaintPiecesToGiftBomb;
         PlayerPrefs.SetInt("power_slot", slot);
         PlayerPrefs.Save();
     }
