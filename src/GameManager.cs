@@ -588,7 +588,7 @@ public class GameManager : MonoBehaviour
     {
         Analytics.LogAdjustEvent("YOUR_ADJUST_REWARD_EVENT_TOKEN");
 
-        uiManager.GetRewarcdGold();
+        uiManager.GetRewardGold();
 
         Analytics.LogFacebookFirebaseEvent("Usage_GiftGoldTap", null);
     }

@@ -38,7 +38,7 @@ public class UIManager : MonoBehaviour {
 	private int currentIndex = 0;
 
 	private float margin = 10;
-	private float itemLtftOrRight = 100;
+	private float itemLeftOrRight = 100;
 
 	[HideInInspector]
 	public float itemSpace = 100;
@@ -378,18 +378,18 @@ public class UIManager : MonoBehaviour {
 
     public void EnableARPanel(bool enabled, bool arSpriteNormal = false)
     {
-        var backBtn = mainCanvas.transform.Find("BackBtn").gameObject;
-        var okBtn = mainCanvas.transform.Find("OKBtn").gameObject;
+        var backBtnObject = mainCanvas.transform.Find("BackBtn").gameObject;
+        var okBtnObject = mainCanvas.transform.Find("OKBtn").gameObject;
         if (enabled) {
-            backBtn.SetActive(false);
-            okBtn.SetActive(false);
+            backBtnObject.SetActive(false);
+            okBtnObject.SetActive(false);
             worldCanvas.gameObject.SetActive(false);
             resetCameraBtn.gameObject.SetActive(false);
             tutorialButton.gameObject.SetActive(false);
         }
         else {
-            backBtn.SetActive(true);
-            okBtn.SetActive(true);
+            backBtnObject.SetActive(true);
+            okBtnObject.SetActive(true);
             worldCanvas.gameObject.SetActive(true);
         }
         if (arSpriteNormal) {
@@ -427,45 +427,41 @@ public class UIManager : MonoBehaviour {
 
         Mesh mesh = polyObject.GetComponent<MeshFilter>().mesh;
         Bounds bounds = mesh.bounds;
-        // The inner Max picks the largest extent on any axis; the outer Max over a single value
-        // returns it unchanged.
-        var max_x = Mathf.Max(new float[] { Mathf.Max(new float[] { bounds.size.x, bounds.size.y, bounds.size.z }) });
-
-        var bottomRect = bottomBar.GetComponent<RectTransform>();
+        // The largest extent on any axis.
+        var maxExtent = Mathf.Max(bounds.size.x, bounds.size.y, bounds.size.z);
 
         // scale
-        Vector3 scale = Vector3.one * itemWidth / max_x * 0.8f;
-        float elementScale = 1;
+        Vector3 scale = Vector3.one * itemWidth / maxExtent * 0.8f;
         polyObject.transform.SetParent(bottomBar.transform);
         int siblingIndex = polyObject.transform.GetSiblingIndex();
         MovePolygon movePolygon = polyObject.AddComponent<MovePolygon>();
         polyObject.transform.localScale = scale;
 
-        Rect rect1 = mesh.ToRect(polyObject.transform);
+        Rect meshRect = mesh.ToRect(polyObject.transform);
         // Converts the projected width back to canvas units, because the world canvas is scaled by
         // scaleFactor.
-        movePolygon.itemWidth = rect1.width / scaleFactor;
+        movePolygon.itemWidth = meshRect.width / scaleFactor;
         bottomBarWidth += movePolygon.itemWidth;
         // Bar width is both side margins plus the gaps between items plus the summed item widths;
         // n items have n-1 gaps, which the (siblingIndex+1)*itemSpace - itemSpace term gives.
-        bottomBar.GetComponent<RectTransform>().sizeDelta = new Vector2(itemLtftOrRight * 2 + (siblingIndex + 1) * itemSpace - itemSpace + bottomBarWidth, 0);
+        bottomBar.GetComponent<RectTransform>().sizeDelta = new Vector2(itemLeftOrRight * 2 + (siblingIndex + 1) * itemSpace - itemSpace + bottomBarWidth, 0);
 
         float x, y;
 
-        float h = 0;
+        float z = 0;
         if (GameManager.IsBannerShowed)
         {
             // Centres the new piece at the end of the running width; with a banner every piece is
             // shifted right by 60 more.
-            x = itemLtftOrRight + siblingIndex * itemSpace + bottomBarWidth - movePolygon.itemWidth / 2 + 60f;
+            x = itemLeftOrRight + siblingIndex * itemSpace + bottomBarWidth - movePolygon.itemWidth / 2 + 60f;
         }
         else {
-            x = itemLtftOrRight + siblingIndex * itemSpace + bottomBarWidth - movePolygon.itemWidth / 2;
+            x = itemLeftOrRight + siblingIndex * itemSpace + bottomBarWidth - movePolygon.itemWidth / 2;
         }
         y = 0;
-        h = -100;
+        z = -100;
 
-        var pos = new Vector3(x, y, h);
+        var pos = new Vector3(x, y, z);
         polyObject.transform.localPosition = pos;
         currentIndex = currentIndex + 1;
         var polyColor = polyObject.GetComponent<Renderer>().material.color;
@@ -564,7 +560,7 @@ public class UIManager : MonoBehaviour {
             // 0.5.
             color.a = Mathf.Lerp(1f, 0f, zoomPercent * 5);
             backBtnImg.color = color;
-            StartCoroutine(RestCameraBtnAnimation(false));
+            StartCoroutine(ResetCameraBtnAnimation(false));
         } else
         {
             if (gameManager.isARMode) {
@@ -574,13 +570,13 @@ public class UIManager : MonoBehaviour {
             }
             backBtnImg.enabled = false;
             backBtn.interactable = false;
-            StartCoroutine(RestCameraBtnAnimation(true));
+            StartCoroutine(ResetCameraBtnAnimation(true));
         }
     }
 
-    IEnumerator RestCameraBtnAnimation(bool showOrHide)
+    IEnumerator ResetCameraBtnAnimation(bool show)
     {
-        if(showOrHide)
+        if(show)
         {
             resetCameraBtn.gameObject.SetActive(true);
             resetCameraBtn.GetComponent<Animator>().SetTrigger("Show");
@@ -731,8 +727,8 @@ public class UIManager : MonoBehaviour {
 	{
 		// scaleFactor maps screen pixels to world units: an orthographic size of 5 on a
 		// 1000-pixel-tall screen gives 0.01.
-		var orthoSize = Camera.main.orthographicSize * 2;
-		scaleFactor = orthoSize / Screen.height;
+		var orthoHeight = Camera.main.orthographicSize * 2;
+		scaleFactor = orthoHeight / Screen.height;
 		var rect = worldCanvas.GetComponent<RectTransform>();
 		float width = Screen.width;
 		var height = width / 5 + margin * 2 + 40 + bottomOffset;
@@ -744,8 +740,6 @@ public class UIManager : MonoBehaviour {
         itemWidth = (width - margin * 2 - 4 * space) / 5;
 
 		tipRect = new Rect();
-		float y = Screen.width / 2 * scaleFactor;
-		float x = -Screen.height / 2 * scaleFactor;
 	}
 
     bool hasShowRewardGuess;
@@ -757,7 +751,7 @@ public class UIManager : MonoBehaviour {
     GameObject GuessPanel;
     public bool isGuessSuccess;
 
-    public void GetRewarcdGold()
+    public void GetRewardGold()
 	{
 		if (GPAdsManager.instance.IsAvailableRewardVideo()) {
             gameManager.isShowReward = true;
@@ -836,8 +830,8 @@ public class UIManager : MonoBehaviour {
             Analytics.LogFacebookFirebaseEvent("Usage_Guess", null);
         }else
         {
-            UIEvent g = GameObject.Find("UIEvent").GetComponent<UIEvent>();
-            g.ShowIAP();
+            UIEvent uiEvent = GameObject.Find("UIEvent").GetComponent<UIEvent>();
+            uiEvent.ShowIAP();
             Analytics.LogFacebookFirebaseEvent("Iap_View", null);
         }
 
@@ -871,11 +865,11 @@ public class UIManager : MonoBehaviour {
 	}
 
 	
-	void OpenMain()
+	void CloseMain()
 	{
 		
-		var t = DOTweenModuleUI.DOFade(mainCanvas.GetComponent<CanvasGroup>(), 0, 1);
-		t.OnComplete(() =>
+		var fadeTween = DOTweenModuleUI.DOFade(mainCanvas.GetComponent<CanvasGroup>(), 0, 1);
+		fadeTween.OnComplete(() =>
 		{
 			mainCanvas.transform.Find("Panel").GetComponent<CanvasGroup>().alpha = 1;
 			mainCanvas.GetComponent<Canvas>().enabled = false;
@@ -901,16 +895,16 @@ public class UIManager : MonoBehaviour {
 	void ClickGuessOk()
 	{
 		if (null == GuessPanel) return;
-		GuessWord pGuessWord = GuessPanel.GetComponent<GuessWord>();
+		GuessWord guessWord = GuessPanel.GetComponent<GuessWord>();
         // In the tutorial the answer is filled in for the player; this assumes the answer without
         // spaces has at least as many letters as there are input fields.
-        if (!GuessPanel.GetComponent<GuessWord>().isInputConplate && !Tutorial.Instance.LoadTutorial2IsComplate()) {
+        if (!guessWord.isInputConplate && !Tutorial.Instance.LoadTutorial2IsComplate()) {
             if (!Tutorial.Instance.isShowTipAnswer) return;
-            string backAnswer = GameManager.answer.Replace(" ", string.Empty);
-            char[] ss = backAnswer.ToCharArray();
-            for (int i = 0; i < pGuessWord.inputFields.Count; i++)
+            string answerLetters = GameManager.answer.Replace(" ", string.Empty);
+            char[] answerChars = answerLetters.ToCharArray();
+            for (int i = 0; i < guessWord.inputFields.Count; i++)
             {
-                pGuessWord.inputFields[i].text = ss[i].ToString();
+                guessWord.inputFields[i].text = answerChars[i].ToString();
             }
             Tutorial.Instance.HideTipAnswer();
             StartCoroutine(GuessSuccess());
@@ -919,9 +913,9 @@ public class UIManager : MonoBehaviour {
         else {
             PELRINO.CommomUtils.HideSoftKeyboard();
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < pGuessWord.inputFields.Count; i++)
+            for (int i = 0; i < guessWord.inputFields.Count; i++)
             {
-                sb.Append(pGuessWord.inputFields[i].text.ToString());
+                sb.Append(guessWord.inputFields[i].text);
             }
             string inputWord = sb.ToString();
             // Spaces are removed from the answer, matching the way the inputs are joined without
@@ -948,10 +942,9 @@ public class UIManager : MonoBehaviour {
             {
                 if (!Tutorial.Instance.LoadTutorial2IsComplate() && GuessPanel)
                 {
-                    GuessWord g = GuessPanel.GetComponent<GuessWord>();
-                    for (int i = 0; i < g.inputFields.Count; i++)
+                    for (int i = 0; i < guessWord.inputFields.Count; i++)
                     {
-                        g.inputFields[i].text = string.Empty;
+                        guessWord.inputFields[i].text = string.Empty;
                     }
                 }
 
@@ -1022,7 +1015,7 @@ public class UIManager : MonoBehaviour {
                 GuessPanel.GetComponent<Popup>().Close(2f);
             }
             PELRINO.CommomUtils.HideSoftKeyboard();
-            OpenMain();
+            CloseMain();
         }else
         {
             //答错了
@@ -1079,8 +1072,8 @@ public class UIManager : MonoBehaviour {
             gameManager.StartBomb();
         }else
         {
-            UIEvent g = GameObject.Find("UIEvent").GetComponent<UIEvent>();
-            g.ShowIAP();
+            UIEvent uiEvent = GameObject.Find("UIEvent").GetComponent<UIEvent>();
+            uiEvent.ShowIAP();
             Analytics.LogFacebookFirebaseEvent("Iap_View", null);
         }
     }
@@ -1148,7 +1141,7 @@ public class UIManager : MonoBehaviour {
         {
             yield return new WaitForSeconds(0.04f);
             t += 0.04f;
-            UpdateRewardButtonUI(t, time);
+            UpdateRewardGoldButton(t, time);
 
         } while (t <= time - 0.04f);
         RefreshRewardTime();
@@ -1207,7 +1200,7 @@ public class UIManager : MonoBehaviour {
 
     bool LoadModelHasWatchGuessReward()
     {
-        return PlayerPrefs.GetInt(modelName + "HasWhatchRewardGuess", 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt(modelName + "HasWhatchRewardGuess", 0) == 1;
     }
 
     void UpdateRewardGuessButton(float cur_Time, float targetTime)
@@ -1216,7 +1209,7 @@ public class UIManager : MonoBehaviour {
         rewardGuessSchedule_Image.fillAmount = 1 - cur_Time / targetTime;
     }
 
-    void UpdateRewardButtonUI(float cur_Time, float targetTime)
+    void UpdateRewardGoldButton(float cur_Time, float targetTime)
     {
         rewardGoldSchedule_Image.fillAmount = 1 - cur_Time / targetTime;
         rewardGoldCountdown_Text.text = (targetTime - cur_Time).ToString("#0.00");
@@ -1254,7 +1247,7 @@ public class UIManager : MonoBehaviour {
         rewardGold_Button.gameObject.SetActive(false);
         rewardGuess_Button.gameObject.SetActive(false);
         // Shows saved painting progress toward the next gift bomb as a fill from 0 to 1.
-        bombSchedule_Image.fillAmount = (float)PlayerPrefs.GetInt("power_slot", 0) / (float)RemoteConfig.PaintPiecesToGiftBomb;
+        bombSchedule_Image.fillAmount = (float)PlayerPrefs.GetInt("power_slot", 0) / RemoteConfig.PaintPiecesToGiftBomb;
         BombNumber = PlayerPrefs.GetInt("bombNumber", 3);
         if (GoldCoinsBox.Instance.LoadGoldNumOfPool() == 0)
         {
@@ -1266,7 +1259,7 @@ public class UIManager : MonoBehaviour {
     {
         if (null == GoldCoinsBox.Instance) return;
         GoldCoinsBox.Instance.ResetData();
-        if ((GoldCoinsBox.Instance.Cur_GoldCoinsNumber > 0))
+        if (GoldCoinsBox.Instance.Cur_GoldCoinsNumber > 0)
         {
             goldBox_Button.gameObject.SetActive(true);
             if (mainCanvas.GetComponent<Canvas>().enabled)
@@ -1296,16 +1289,16 @@ public class UIManager : MonoBehaviour {
     {
         EnableBottombarDrag(false);
     }
-    public GameObject OpenPopup(GameObject obj, Action Ok = null, Action Cancel = null)
+    public GameObject OpenPopup(GameObject popupPrefab, Action Ok = null, Action Cancel = null)
     {
-        GameObject popUps = Instantiate(obj);
-        popUps.SetActive(true);
-        popUps.transform.localScale = Vector3.zero;
-        popUps.transform.SetParent(m_canvas.transform, false);
-        popUps.GetComponent<Popup>().Open(Ok, Cancel);
+        GameObject popup = Instantiate(popupPrefab);
+        popup.SetActive(true);
+        popup.transform.localScale = Vector3.zero;
+        popup.transform.SetParent(m_canvas.transform, false);
+        popup.GetComponent<Popup>().Open(Ok, Cancel);
         // Dragging is turned off only after the popup opens; a cancel before then calls this off.
         Invoke("DisableBottomBar", 0.6f);
-        return popUps;
+        return popup;
     }
     #endregion
 
