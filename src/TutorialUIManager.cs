@@ -73,7 +73,7 @@ public class TutorialUIManager : MonoBehaviour
     public void ShowWelcome()
     {
         //欢迎词
-        GameObject welcomePanel = Instantiate(welcome) as GameObject;
+        GameObject welcomePanel = Instantiate(welcome);
         welcomePanel.transform.SetParent(tutorialParent);
         welcomePanel.transform.localPosition = Vector3.zero;
         welcomePanel.transform.localScale = Vector3.one;
@@ -106,23 +106,23 @@ public class TutorialUIManager : MonoBehaviour
     public void ShowStartCard()
     {
         //翻牌卡片
-        GameObject startCardPanel = Instantiate(startCard) as GameObject;
+        GameObject startCardPanel = Instantiate(startCard);
         startCardPanel.transform.SetParent(tutorialParent);
         startCardPanel.transform.localPosition = Vector3.zero;
         startCardPanel.transform.localScale = Vector3.one;
         // Relies on the prefab keeping its Animator on the first child's first child.
         startCardAni = startCardPanel.transform.GetChild(0).GetChild(0).GetComponent<Animator>();
 
-        CanvasGroup cdCanvasGroup = startCardPanel.GetComponent<CanvasGroup>();
+        CanvasGroup cardCanvasGroup = startCardPanel.GetComponent<CanvasGroup>();
 
         //卡片翻动动画
-        StartCoroutine(PlayStartCardAnimation(startCardAni, 2f, cdCanvasGroup));
+        StartCoroutine(PlayStartCardAnimation(startCardAni, 2f, cardCanvasGroup));
     }
 
     public void ShowTipDrag()
     {
         //显示拖拽块
-        tipDragObj = Instantiate(dragBlock) as GameObject;
+        tipDragObj = Instantiate(dragBlock);
         tipDragObj.transform.SetParent(tutorialParent);
         tipDragObj.transform.localPosition = Vector3.zero;
         tipDragObj.transform.localScale = Vector3.one;
@@ -183,7 +183,7 @@ public class TutorialUIManager : MonoBehaviour
     public void StartDragAnimation()
     {
         
-        hand = Instantiate(handPre) as GameObject;
+        hand = Instantiate(handPre);
         // Parented to the world canvas so the world position from GetPolygonPosition applies.
         hand.transform.SetParent(Tutorial.Instance.gameManager.uiManager.worldCanvas.transform);
         hand.transform.localScale = Vector3.one;
@@ -191,14 +191,14 @@ public class TutorialUIManager : MonoBehaviour
         //初始位置为伸缩块的位置，
         hand.transform.position = Tutorial.Instance.gameManager.uiManager.bottomBar.transform.GetChild(1).position;
         //触碰可拖动对象
-        Vector3 hitObj = Tutorial.Instance.GetPolygonPosition();
+        Vector3 polygonPos = Tutorial.Instance.GetPolygonPosition();
         //拖动的时候不让动画干扰拖动移动
         hand.GetComponent<Animator>().enabled = false;
         isDragStay = false;
-        DragAniamtion(hand, hitObj, hand.transform.position);
+        DragAnimation(hand, polygonPos, hand.transform.position);
     }
 
-    void DragAniamtion(GameObject go, Vector3 target, Vector3 startPos)
+    void DragAnimation(GameObject go, Vector3 target, Vector3 startPos)
     {
         go.transform.DOMove(target, 1.5f).OnComplete(delegate ()
         {
@@ -207,7 +207,7 @@ public class TutorialUIManager : MonoBehaviour
             if (Tutorial.Instance.gameManager.dataModel.remainFaceCount == Tutorial.Instance.gameManager.dataModel.totalFaceCount)
             {
                 go.transform.position = startPos;
-                DragAniamtion(go, target, startPos);
+                DragAnimation(go, target, startPos);
             }
             else
             {
@@ -223,7 +223,7 @@ public class TutorialUIManager : MonoBehaviour
     }
     public void ShowGiftBomb()
     {
-        giftBombPanel = Instantiate(giftBomb) as GameObject;
+        giftBombPanel = Instantiate(giftBomb);
         giftBombPanel.transform.SetParent(tutorialParent);
         giftBombPanel.transform.localPosition = Vector3.zero;
         giftBombPanel.transform.localScale = Vector3.one;
@@ -254,7 +254,7 @@ public class TutorialUIManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1.5f);
         // Reuses the hand prefab as the bomb pointer, pinned by its top-right corner.
-        useBombAni = Instantiate(handPre) as GameObject;
+        useBombAni = Instantiate(handPre);
         useBombAni.transform.SetParent(Tutorial.Instance.gameManager.uiManager.worldCanvas.transform);
         useBombAni.transform.localScale = Vector3.one;
 
@@ -284,13 +284,13 @@ public class TutorialUIManager : MonoBehaviour
         animator.SetTrigger("Use");
     }
 
-    public void HideUseBombAni(float daily = 0)
+    public void HideUseBombAni(float delay = 0)
     {
         // Keep-playing starts only while the bomb hand exists, so calls after it is gone do not
         // start it again.
         if (useBombAni != null)
         {
-            Destroy(useBombAni, daily);
+            Destroy(useBombAni, delay);
             StartCoroutine(ShowKeepPlaying());
         }
         // Dragging is re-enabled even when no bomb hand exists.
@@ -304,7 +304,7 @@ public class TutorialUIManager : MonoBehaviour
 
         yield return new WaitForSeconds(4.5f);
 
-        keep = Instantiate(keepPlaying) as GameObject;
+        keep = Instantiate(keepPlaying);
         keep.transform.SetParent(tutorialParent);
         keep.transform.localPosition = Vector3.zero;
         keep.transform.localScale = Vector3.one;
@@ -346,7 +346,7 @@ public class TutorialUIManager : MonoBehaviour
 
     public void ShowTipUseGuess()
     {
-        tipGuessPanel = Instantiate(tipUseGuess) as GameObject;
+        tipGuessPanel = Instantiate(tipUseGuess);
         tipGuessPanel.transform.SetParent(tutorialParent);
         tipGuessPanel.transform.localPosition = Vector3.zero;
         tipGuessPanel.transform.localScale = Vector3.one;
@@ -368,7 +368,7 @@ public class TutorialUIManager : MonoBehaviour
         // child.
         yield return new WaitForSeconds(1f);
 
-        guessHand = Instantiate(handPre) as GameObject;
+        guessHand = Instantiate(handPre);
         guessHand.transform.SetParent(Tutorial.Instance.gameManager.uiManager.mainCanvas.transform.GetChild(0));
         guessHand.transform.localScale = Vector3.one;
 
@@ -380,10 +380,10 @@ public class TutorialUIManager : MonoBehaviour
         float x = Tutorial.Instance.gameManager.uiManager.guess_Button.transform.localPosition.x + 60;
         float y = Tutorial.Instance.gameManager.uiManager.guess_Button.transform.localPosition.y - 60;
 
-        Vector3 Pos = new Vector3(x, y, 0);
+        Vector3 handPos = new Vector3(x, y, 0);
 
         // Offset 60 right and 60 down from the guess button.
-        guessHand.transform.localPosition = Pos;
+        guessHand.transform.localPosition = handPos;
 
         Animator animator = guessHand.GetComponent<Animator>();
 
@@ -412,7 +412,7 @@ public class TutorialUIManager : MonoBehaviour
     IEnumerator ShowTipAnswer()
     {
         yield return new WaitForSeconds(0.2f);
-        tipInputAnswerPanel = Instantiate(tipInputAnswer) as GameObject;
+        tipInputAnswerPanel = Instantiate(tipInputAnswer);
         tipInputAnswerPanel.transform.SetParent(tutorialParent);
         tipInputAnswerPanel.transform.localPosition = Vector3.zero;
         tipInputAnswerPanel.transform.localScale = Vector3.one;
@@ -448,7 +448,7 @@ public class TutorialUIManager : MonoBehaviour
 
     public void ShowTutorialComplate()
     {
-        complatePanel = Instantiate(tutorialComplate) as GameObject;
+        complatePanel = Instantiate(tutorialComplate);
         complatePanel.transform.SetParent(tutorialParent);
         complatePanel.transform.localPosition = Vector3.zero;
         complatePanel.transform.localScale = Vector3.one;
