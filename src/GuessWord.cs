@@ -38,7 +38,6 @@ public class GuessWord : MonoBehaviour
 
     void Start()
     {
-        GameManager gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
         LayoutInputField(GameManager.answer);
         isInputConplate = false;
     }
@@ -70,19 +69,19 @@ public class GuessWord : MonoBehaviour
         // match; only the first two words are used.
         if (modelName.Contains(" "))
         {
-            string[] strArray1 = modelName.Split(' ');
-            string areaName1 = strArray1[0];
-            string name = strArray1[1];
+            string[] words = modelName.Split(' ');
+            string firstWord = words[0];
+            string secondWord = words[1];
 
-            if (areaName1.Length >= name.Length)
+            if (firstWord.Length >= secondWord.Length)
             {
-                CreatInputField(areaName1.Length, areaName1.Length, true, true);
-                CreatInputField(areaName1.Length, name.Length, true, false);
+                CreatInputField(firstWord.Length, firstWord.Length, true, true);
+                CreatInputField(firstWord.Length, secondWord.Length, true, false);
             }
             else
             {
-                CreatInputField(name.Length, areaName1.Length, true, true);
-                CreatInputField(name.Length, name.Length, true, false);
+                CreatInputField(secondWord.Length, firstWord.Length, true, true);
+                CreatInputField(secondWord.Length, secondWord.Length, true, false);
             }
 
         }
@@ -96,28 +95,28 @@ public class GuessWord : MonoBehaviour
         PELRINO.CommomUtils.ShowSoftKeyboard(this.name, "InputAnswer");
     }
 
-    private void CreatInputField(int feildNum, int creatNum, bool isTwoLine, bool isUpOrDown)
+    private void CreatInputField(int longestRowLength, int rowLength, bool isTwoLine, bool isUpperRow)
     {
         // Up to five boxes use the largest side; more boxes shrink to fit the width with a gap at
         // each end, e.g. width 1000 with 8 boxes gives (1000 - 9*20)/8 = 102.5.
-        if (feildNum <= 5)
+        if (longestRowLength <= 5)
         {
             actualSideLenght = maxSideLength;
             actualSpace = minSpace;
             // Font scales with box side, e.g. side 180 gives 180/135*105 = 140.
             actualFontSize = (int)((actualSideLenght / initialSideLength) * initialFontSize);
             // Edge space centres the row: width minus boxes and the gaps between them, halved.
-            actualEdgeSpace = (parent.GetComponent<RectTransform>().rect.width - (creatNum * (actualSideLenght + actualSpace) - actualSpace)) / 2;
+            actualEdgeSpace = (parent.GetComponent<RectTransform>().rect.width - (rowLength * (actualSideLenght + actualSpace) - actualSpace)) / 2;
         }
         else
         {
             actualSpace = minSpace;
-            actualSideLenght = (parent.GetComponent<RectTransform>().rect.width - (feildNum + 1) * actualSpace) / feildNum;
+            actualSideLenght = (parent.GetComponent<RectTransform>().rect.width - (longestRowLength + 1) * actualSpace) / longestRowLength;
             actualFontSize = (int)((actualSideLenght / initialSideLength) * initialFontSize);
-            actualEdgeSpace = (parent.GetComponent<RectTransform>().rect.width - (creatNum * (actualSideLenght + actualSpace) - actualSpace)) / 2;
+            actualEdgeSpace = (parent.GetComponent<RectTransform>().rect.width - (rowLength * (actualSideLenght + actualSpace) - actualSpace)) / 2;
         }
 
-        for (int i = 0; i < creatNum; i++)
+        for (int i = 0; i < rowLength; i++)
         {
             GameObject field = Instantiate(inputFieldPre);
             field.GetComponent<RectTransform>().sizeDelta = new Vector2(actualSideLenght, actualSideLenght);
@@ -125,7 +124,7 @@ public class GuessWord : MonoBehaviour
             inputFields.Add(field.transform.GetChild(0).GetComponent<Text>());
             field.transform.SetParent(parent);
             field.transform.localScale = new Vector3(1, 1, 1);
-            if (isTwoLine && isUpOrDown)
+            if (isTwoLine && isUpperRow)
             {
                 // X starts at the left edge plus the margin and adds one side and gap per box to
                 // the box centre.
@@ -136,7 +135,7 @@ public class GuessWord : MonoBehaviour
                 float posZ = 0;
                 field.transform.localPosition = new Vector3(posX, posY, posZ);
             }
-            else if (isTwoLine && !isUpOrDown)
+            else if (isTwoLine && !isUpperRow)
             {
                 float posX = -(parent.GetComponent<RectTransform>().rect.width / 2) + actualEdgeSpace + (actualSideLenght + actualSpace) * i + actualSideLenght / 2;
                 float posY = -(actualSideLenght / 2 + actualSpace / 2);
@@ -163,9 +162,8 @@ public class GuessWord : MonoBehaviour
             str = str.Replace(" ", string.Empty);
         }
 
-        string modelName = str;
-        int strLen = modelName.Length; //答案长度
-        char[] ArrStr = modelName.ToCharArray();
+        int strLen = str.Length; //答案长度
+        char[] typedChars = str.ToCharArray();
         for (int i = 0; i < inputFields.Count; i++)
         {
             // Until the second tutorial is complete, the boxes show the answer's letters instead
@@ -180,14 +178,14 @@ public class GuessWord : MonoBehaviour
                 }
                 if (GameManager.answer.Contains(" "))
                 {
-                    string str1 = GameManager.answer.Replace(" ", string.Empty);
-                    char[] str2Arr = str1.ToCharArray();
-                    inputFields[i].text = str2Arr[i].ToString();
+                    string answerLetters = GameManager.answer.Replace(" ", string.Empty);
+                    char[] answerChars = answerLetters.ToCharArray();
+                    inputFields[i].text = answerChars[i].ToString();
                 }
                 else
                 {
-                    char[] str2Arr = GameManager.answer.ToCharArray();
-                    inputFields[i].text = str2Arr[i].ToString();
+                    char[] answerChars = GameManager.answer.ToCharArray();
+                    inputFields[i].text = answerChars[i].ToString();
                 }
             }
             else
@@ -195,7 +193,7 @@ public class GuessWord : MonoBehaviour
                 // Boxes past the typed length are cleared so deletions show.
                 if (i < strLen)
                 {
-                    inputFields[i].text = ArrStr[i].ToString();
+                    inputFields[i].text = typedChars[i].ToString();
                 }
                 else
                 {
