@@ -34,10 +34,10 @@ public class ReadJson : MonoBehaviour {
 
     public void AnalysisJson()
     {
-        StartCoroutine(AnalysisJson1());
+        StartCoroutine(AnalysisJsonRoutine());
     }
 
-    public IEnumerator AnalysisJson1()
+    public IEnumerator AnalysisJsonRoutine()
     {
         byte[] data = UnityTools.LoadStreamingAssetFile("Answer.json");
 
@@ -72,11 +72,11 @@ public class ReadJson : MonoBehaviour {
             return string.Empty;
         }
 
-        string name = answerDic[modelID].ToString();
+        string answerName = answerDic[modelID].ToString();
 
-        if (name != string.Empty || name != null)
+        if (answerName != string.Empty || answerName != null)
         {
-            return name;
+            return answerName;
         }
 
         return null;
@@ -84,13 +84,13 @@ public class ReadJson : MonoBehaviour {
 
     private string GetFolderInPersist(string folderName)
     {
-        string modelList = Path.Combine(Application.persistentDataPath, folderName);
+        string dirPath = Path.Combine(Application.persistentDataPath, folderName);
 
         try
         {
-            if (!Directory.Exists(modelList))
+            if (!Directory.Exists(dirPath))
             {
-                Directory.CreateDirectory(modelList);
+                Directory.CreateDirectory(dirPath);
             }
         }
         catch (IOException e)
@@ -99,7 +99,7 @@ public class ReadJson : MonoBehaviour {
             // If creating the folder throws an IOException, the result is an empty path.
             return String.Empty;
         }
-        return modelList;
+        return dirPath;
     }
 }
 

@@ -32,7 +32,7 @@ public class ResourceUtil : MonoBehaviour {
     /// </summary>
     public List<ItemData> itemlist = new List<ItemData>();
 
-    string jsonPath = string.Empty;
+    string jsonText = string.Empty;
 
     public string currentItemName = string.Empty;
 
@@ -185,9 +185,9 @@ public class ResourceUtil : MonoBehaviour {
         byte[] bytes;
         bytes = PELRINO.UnityTools.LoadStreamingAssetFile("local.json");
 
-        string jsonPath = Encoding.UTF8.GetString(bytes);
+        string jsonText = Encoding.UTF8.GetString(bytes);
 
-        ReadJason(jsonPath);
+        ReadJson(jsonText);
 
         yield return null;
 
@@ -198,9 +198,9 @@ public class ResourceUtil : MonoBehaviour {
     /// <summary>
     /// Appends without clearing, so each call adds every entry again. All entries are marked local.
     /// </summary>
-    private void ReadJason(string jsonPath)
+    private void ReadJson(string jsonText)
     {
-        var items = JsonHelper.FromJson<ItemInfo>(jsonPath);
+        var items = JsonHelper.FromJson<ItemInfo>(jsonText);
 
         for (int i = 0; i < items.Length; i++)
         {
@@ -223,9 +223,9 @@ public class ResourceUtil : MonoBehaviour {
         }
         else
         {
-            jsonPath = www.text;
+            jsonText = www.text;
 
-            ReadJason(jsonPath);
+            ReadJson(jsonText);
             www.Dispose();
         }
         // Runs whether or not the read succeeded.
