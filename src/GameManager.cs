@@ -161,7 +161,7 @@ public class GameManager : MonoBehaviour
 
 
         //Init ads
-        GPAdsManager.instance.OnBannerShow += OnBannerSHowCallBack;
+        GPAdsManager.instance.OnBannerShow += OnBannerShowCallBack;
 
         GPAdsManager.instance.OnWatchRewardedCompleted += FinishWatchRewardCallBack;
 
@@ -496,7 +496,7 @@ public class GameManager : MonoBehaviour
         string iconName = NativeManager.GetPathInPersist("Thumbnail", modelName + ".png");
         captureStillImage.Capture(iconName);
         SavePaintData();
-        NativeManager.RequestARPermisson();
+        NativeManager.RequestARPermission();
     }
 
     public void OnClickGoToStore()
@@ -1206,7 +1206,7 @@ public class GameManager : MonoBehaviour
         gestureManager.tbOrbit.IdealPanOffset = new Vector3(0f, -0.5f, 0f);
     }
 
-    void OnBannerSHowCallBack()
+    void OnBannerShowCallBack()
     {
         // The bar is raised 90 units only on the first banner show per model. OnLoadModelCallback
         // clears the flag.

@@ -10,7 +10,7 @@ public class GoldCoinBoxUIManager : MonoBehaviour {
     public Text stillNeedrewardNumber_Text;
     public Transform goldIcon;
     public GameObject goldIconPre;
-    private UIManager uIManager;
+    private UIManager uiManager;
     private GameManager gameManager;
 
     void OnEnable()
@@ -27,7 +27,7 @@ public class GoldCoinBoxUIManager : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        uIManager = GameObject.Find("UIManager").GetComponent<UIManager>();
+        uiManager = GameObject.Find("UIManager").GetComponent<UIManager>();
         gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 
         RefreshUI();
@@ -41,11 +41,11 @@ public class GoldCoinBoxUIManager : MonoBehaviour {
     private void RefreshUI()
     {
         //读取之前存储的金币数量，这样金币数量UI看上去就是有增长变化的感觉
-        if (!CheekPreviousGoldNumber()) 
+        if (!CheckPreviousGoldNumber()) 
         {
             // The slider shows fill as current coins over the box maximum, e.g. 200 of 800 gives
             // 0.25.
-            goldNumberSchedule_Slider.GetComponent<Slider>().value = (float)GoldCoinsBox.Instance.Cur_GoldCoinsNumber / (float)GoldCoinsBox.Instance.max_goldCoinsNumber;
+            goldNumberSchedule_Slider.GetComponent<Slider>().value = (float)GoldCoinsBox.Instance.Cur_GoldCoinsNumber / GoldCoinsBox.Instance.max_goldCoinsNumber;
 
         }
 
@@ -53,15 +53,15 @@ public class GoldCoinBoxUIManager : MonoBehaviour {
         stillNeedrewardNumber_Text.GetComponent<Text>().text = "X" + GoldCoinsBox.Instance.RewardNumToGetGoldOfPool();
     }
 
-    private bool CheekPreviousGoldNumber()
+    private bool CheckPreviousGoldNumber()
     {
         int previousGoldNumber = GoldCoinsBox.Instance.GetPreviousGoldNumber();
-        int CurGoldNumber = GoldCoinsBox.Instance.cur_goldCoinsNumber;
-        if (previousGoldNumber < CurGoldNumber)
+        int curGoldNumber = GoldCoinsBox.Instance.cur_goldCoinsNumber;
+        if (previousGoldNumber < curGoldNumber)
         {
             // With t = 1 the lerp returns the current fraction at once; the previous count is then
             // saved so the next refresh only moves on a further rise.
-            goldNumberSchedule_Slider.value = Mathf.Lerp((float)previousGoldNumber / (float)GoldCoinsBox.Instance.max_goldCoinsNumber, (float)CurGoldNumber / (float)GoldCoinsBox.Instance.max_goldCoinsNumber, 1f);
+            goldNumberSchedule_Slider.value = Mathf.Lerp((float)previousGoldNumber / GoldCoinsBox.Instance.max_goldCoinsNumber, (float)curGoldNumber / GoldCoinsBox.Instance.max_goldCoinsNumber, 1f);
             GoldCoinsBox.Instance.SavePreviousGoldNumber();
             return true;
         }
@@ -92,16 +92,16 @@ public class GoldCoinBoxUIManager : MonoBehaviour {
             if (i == (count - 1))
             {
                 // The last icon flies at 12 against 10 for the others.
-                yield return StartCoroutine(UIEvent.instance.FlyRoutine(uIManager.goldButton, go.transform, angle, true, 12f));
+                yield return StartCoroutine(UIEvent.instance.FlyRoutine(uiManager.goldButton, go.transform, angle, true, 12f));
             }
             else
             {
-                UIEvent.instance.StartFlyRoutine(uIManager.goldButton, go.transform, angle, true, 10f);
+                UIEvent.instance.StartFlyRoutine(uiManager.goldButton, go.transform, angle, true, 10f);
             }
         }
 
         // A lerp with t = 1 gives 0, so the slider shows the emptied box.
-        goldNumberSchedule_Slider.value = Mathf.Lerp((float)GoldCoinsBox.Instance.cur_goldCoinsNumber / (float)GoldCoinsBox.Instance.max_goldCoinsNumber, 0f, 1f);
+        goldNumberSchedule_Slider.value = Mathf.Lerp((float)GoldCoinsBox.Instance.cur_goldCoinsNumber / GoldCoinsBox.Instance.max_goldCoinsNumber, 0f, 1f);
         // The whole box goes into the balance and the box is zeroed and saved before the UI
         // refresh, so the refresh reads an empty box.
         GoldManager.Instance.AddGold(GoldCoinsBox.Instance.cur_goldCoinsNumber);

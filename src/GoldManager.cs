@@ -6,7 +6,7 @@ public class GoldManager : MonoBehaviour {
     public int GoldNumber
     {
         // Setting the property saves at once; reading always comes from PlayerPrefs.
-        set { goldNum = value; SaveGoldNUmber(); }
+        set { goldNum = value; SaveGoldNumber(); }
         get { return LoadGoldNumber(); }
     }
 
@@ -16,7 +16,7 @@ public class GoldManager : MonoBehaviour {
 
     public static GoldChangeDelegate whenNumberOfGoldChanges;
 
-    private UIManager uIManager;
+    private UIManager uiManager;
 
     private void Awake()
     {
@@ -30,7 +30,7 @@ public class GoldManager : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        uIManager = GameObject.Find("UIManager").GetComponent<UIManager>();
+        uiManager = GameObject.Find("UIManager").GetComponent<UIManager>();
         UpdateGoldUI();
     }
 
@@ -38,7 +38,7 @@ public class GoldManager : MonoBehaviour {
     {
         // Adds with no upper bound, saves, notifies listeners, then updates the gold texts.
         goldNum += num;
-        SaveGoldNUmber();
+        SaveGoldNumber();
 
         if (whenNumberOfGoldChanges != null) {
             whenNumberOfGoldChanges();
@@ -50,7 +50,7 @@ public class GoldManager : MonoBehaviour {
     {
         // No floor is applied, so the balance goes below zero if num exceeds it.
         goldNum -= num;
-        SaveGoldNUmber();
+        SaveGoldNumber();
 
         if (whenNumberOfGoldChanges != null)
         {
@@ -59,7 +59,7 @@ public class GoldManager : MonoBehaviour {
         UpdateGoldUI();
     }
 
-    private void SaveGoldNUmber()
+    private void SaveGoldNumber()
     {
         PlayerPrefs.SetInt("GoldNumber", goldNum);
         PlayerPrefs.Save();
@@ -74,9 +74,9 @@ public class GoldManager : MonoBehaviour {
     private void UpdateGoldUI()
     {
         // The same balance is written to three texts.
-        uIManager.goldNumber_Text.GetComponent<Text>().text = goldNum.ToString();
-        uIManager.GalleyGold_Text.GetComponent<Text>().text = goldNum.ToString();
-        uIManager.IAPGoldNumber_Text.GetComponent<Text>().text = goldNum.ToString();
+        uiManager.goldNumber_Text.GetComponent<Text>().text = goldNum.ToString();
+        uiManager.GalleyGold_Text.GetComponent<Text>().text = goldNum.ToString();
+        uiManager.IAPGoldNumber_Text.GetComponent<Text>().text = goldNum.ToString();
     }
 
     public delegate void GoldChangeDelegate();

@@ -50,7 +50,7 @@ public class NativeManager : MonoBehaviour
     /// <summary>
     /// AR needs the camera permission; granted, the open model goes into an AR session.
     /// </summary>
-    public static void RequestARPermisson()
+    public static void RequestARPermission()
     {
         if (!PELRINO.CommomUtils.CheckAndroidPermission("android.permission.CAMERA"))
         {

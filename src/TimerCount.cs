@@ -14,22 +14,22 @@ public class TimerCount : MonoBehaviour
 
     private int curShouldShowOneTimePurchaseIndex;
     public static TimerCount instance;
-    private bool isRuning;
+    private bool isRunning;
 
     private void Awake()
     {
         instance = this;
-        isRuning = false;
+        isRunning = false;
     }
 
     public void Start()
     {
     }
 
-    public void StartCountTimer(DateTime datatime)
+    public void StartCountTimer(DateTime startTime)
     {
         // Without this guard a second coroutine would start and subtract two seconds per tick.
-        if (isRuning == true)
+        if (isRunning == true)
         {
             return;
         }
@@ -44,20 +44,20 @@ public class TimerCount : MonoBehaviour
         else
         {
             countTime = 48;
-            PlayerPrefs.SetString("CountTime", datatime.ToShortTimeString());
+            PlayerPrefs.SetString("CountTime", startTime.ToShortTimeString());
 
             TimeSpan timeSpan = new TimeSpan(countTime, 0, 0);
             // 48 hours is 172800 seconds.
             remainingTime = timeSpan.TotalSeconds;
 
-            isRuning = true;
+            isRunning = true;
             StartCoroutine("UpdateClockText");
         }
     }
 
     public void RemainingTime()
     {
-        if (isRuning == true)
+        if (isRunning == true)
         {
             return;
         }
@@ -75,13 +75,13 @@ public class TimerCount : MonoBehaviour
         // 136800 seconds.
         remainingTime = 48 * 60 * 60 - timeSpan.TotalSeconds;
 
-        isRuning = true;
+        isRunning = true;
         StartCoroutine("UpdateClockText");
     }
 
     private IEnumerator UpdateClockText()
     {
-        while (remainingTime > 0 && isRuning == true)
+        while (remainingTime > 0 && isRunning == true)
         {
             UpdateText();
             yield return new WaitForSeconds(1);
@@ -94,7 +94,7 @@ public class TimerCount : MonoBehaviour
     {
         if (remainingTime <= 0)
         {
-            isRuning = false;
+            isRunning = false;
             PlayerPrefs.GetInt("curShouldShowOneTimePurchaseIndex", 0);
             PlayerPrefs.SetInt("remainingTime", 1);
 

@@ -135,7 +135,7 @@ public class Tutorial : MonoBehaviour
     public bool LoadTutorial1IsComplate()
     {
         // A missing key reads as 0, so a fresh install counts as not complete.
-        return PlayerPrefs.GetInt("Tutorial1HasConplate", 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt("Tutorial1HasConplate", 0) == 1;
     }
 
 
@@ -148,6 +148,6 @@ public class Tutorial : MonoBehaviour
 
     public bool LoadTutorial2IsComplate()
     {
-        return PlayerPrefs.GetInt("Tutorial2HasConplate", 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt("Tutorial2HasConplate", 0) == 1;
     }
 }
