@@ -7,17 +7,17 @@ public class AdaptiveCanvas : MonoBehaviour
     public Canvas selectCanvas;
     private void Start()
     {
-        CanvasScaler cs = selectCanvas.GetComponent<CanvasScaler>(); 
+        CanvasScaler scaler = selectCanvas.GetComponent<CanvasScaler>(); 
         // Phones use a portrait 1242x2208 reference and tablets 1536x2048; this needs a
         // CanvasScaler on selectCanvas.
         if (GPGameHelper.IsPhone())
         {
-            cs.referenceResolution = new Vector2(1242, 2208);
+            scaler.referenceResolution = new Vector2(1242, 2208);
 
         }
         else
         {
-            cs.referenceResolution = new Vector2(1536, 2048);
+            scaler.referenceResolution = new Vector2(1536, 2048);
 
         }
     }

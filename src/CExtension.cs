@@ -9,11 +9,11 @@ public static class CExtension
 
     public static void SetText(this GameObject obj, string value)
     {
-        var com = obj.GetComponent<Text>();
+        var text = obj.GetComponent<Text>();
         // Does nothing if the object has no Text component.
-        if (com != null)
+        if (text != null)
         {
-            com.text = value;
+            text.text = value;
         }
     }
 

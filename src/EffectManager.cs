@@ -217,9 +217,10 @@ public class EffectManager : MonoBehaviour
         Hashtable h = (Hashtable)param;
         GameObject go = (GameObject)h["gameObject"];
         int faceId = (int)h["faceId"];
-        // The temporary face is removed and the same face is drawn white on the model instead.
+        // The temporary face is removed and the same face is drawn in its own colour on the model
+        // instead.
         GameObject.Destroy(go);
-        dataModel.DrawFace(faceId, new Color(1, 1, 1, 1), true);
+        dataModel.DrawFace(faceId, PolyDataModel.correctColor, true);
     }
 
     struct PolyGo

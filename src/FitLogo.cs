@@ -6,15 +6,14 @@ public class FitLogo : MonoBehaviour
 
     void Start()
     {
-        var height = captureCamera.orthographicSize;
-        var width = height * Screen.width / Screen.height;
+        var halfHeight = captureCamera.orthographicSize;
+        var halfWidth = halfHeight * Screen.width / Screen.height;
 
-        var w = logo.bounds.size.x;
+        var logoWidth = logo.bounds.size.x;
         var y = logo.transform.localPosition.y;
         var z = logo.transform.localPosition.z;
-        // orthographicSize and width are half-extents, so the logo's right edge meets the view's
-        // right edge.
-        logo.transform.localPosition = new Vector3(width - w / 2, y, z);
+        // The logo's right edge meets the view's right edge.
+        logo.transform.localPosition = new Vector3(halfWidth - logoWidth / 2, y, z);
     }
 
     public Camera captureCamera;

@@ -47,9 +47,9 @@ public class GestureManager : MonoBehaviour
     {
         // Zoom percent is scaled by 5 and clamped, so the shader's globalZoom reaches 1 at 20%
         // zoom and stays at 1 beyond it; e.g. 0.1 gives 0.5.
-        float zr = GetZoomPercent() * 5f;
-        float zr1 = Mathf.Clamp(zr, 0f, 1f);
-        Shader.SetGlobalFloat("globalZoom", zr1);
+        float scaledZoom = GetZoomPercent() * 5f;
+        float globalZoom = Mathf.Clamp(scaledZoom, 0f, 1f);
+        Shader.SetGlobalFloat("globalZoom", globalZoom);
     }
 
     public void EnableGesture(bool enabled)

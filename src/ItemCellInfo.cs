@@ -3,7 +3,4 @@
 /// </summary>
 public class ItemCellInfo
 {
-    public ItemCellInfo()
-    {
-    }
 }

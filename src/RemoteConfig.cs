@@ -265,15 +265,15 @@ public class RemoteConfig
 		}
 	}
 
-	public  const string android_An_Gess_gold_key = "An_Guessgold";
+	public  const string android_An_Guess_gold_key = "An_Guessgold";
 
 	/// <summary>
 	/// 猜一词首次价格堆栈
 	/// </summary>
 	public static int GuessWordPriceStack { 
-		get { return PlayerPrefs.GetInt(android_An_Gess_gold_key, 200); }
+		get { return PlayerPrefs.GetInt(android_An_Guess_gold_key, 200); }
 		set { 
-			PlayerPrefs.SetInt(android_An_Gess_gold_key, value); 
+			PlayerPrefs.SetInt(android_An_Guess_gold_key, value); 
 			PlayerPrefs.Save();
 		}
 	}
@@ -396,7 +396,7 @@ public class RemoteConfig
 
 		PercentageOfGuess = RemoteSettings.GetInt(android_An_Guess_word_key, 30);
 
-		GuessWordPriceStack = RemoteSettings.GetInt(android_An_Gess_gold_key, 200);
+		GuessWordPriceStack = RemoteSettings.GetInt(android_An_Guess_gold_key, 200);
 
 		TemplateDailyUpdate = RemoteSettings.GetInt(android_An_template_update, 2);
 		InterstitialInterval = RemoteSettings.GetInt(android_An_Insterstitial_time_key, 2);

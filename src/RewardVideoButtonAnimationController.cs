@@ -22,7 +22,6 @@ public class RewardVideoButtonAnimationController : MonoBehaviour
         TimerSchedule.Schedule(this, 8, () =>
         {
             GPAdsManager.instance.AutoPlayRewardVideo(false);
-            string txt = GPLocalizeMgr.instance.GetLocalizedValue("ID_TRYIT_LATER");
             ResetBtnState();
         });
     }

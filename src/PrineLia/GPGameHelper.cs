@@ -25,12 +25,12 @@ namespace PrineLia
             // Gives the screen size in inches. A zero dpi makes these infinite, so the device
             // counts as a tablet. For example, 1242x2208 at 401 dpi gives about 6.3 inches, which
             // counts as a phone.
-            float rw = Screen.width / Screen.dpi;
-			float rh = Screen.height / Screen.dpi;
-			float distPaper = Mathf.Sqrt(rw * rw + rh * rh);
+            float widthInches = Screen.width / Screen.dpi;
+			float heightInches = Screen.height / Screen.dpi;
+			float diagonalInches = Mathf.Sqrt(widthInches * widthInches + heightInches * heightInches);
 			
 			
-			if(distPaper > 6.5)
+			if(diagonalInches > 6.5)
 			{
 				return  false;
 			}

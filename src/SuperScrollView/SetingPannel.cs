@@ -48,7 +48,7 @@ namespace SuperScrollView
             {
                 ani.SetTrigger(CloseParameterId);
                 // The panel is disabled one second after the trigger fires.
-                StartCoroutine(DestroySetingPannel());
+                StartCoroutine(DisableSetingPannel());
             });
         }
 
@@ -65,7 +65,7 @@ namespace SuperScrollView
             loadingImag.SetActive(true);
         }
 
-        IEnumerator DestroySetingPannel()
+        IEnumerator DisableSetingPannel()
         {
             yield return new WaitForSeconds(1);
 
