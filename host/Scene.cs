@@ -181,7 +181,7 @@ namespace Host
             effectManager.effect_PaintComplate = Effect("PaintComplateEffect", effects.transform, 3f);
 
             // Devices: recorder, AR.
-            VideoCaptureManagerNatCoder recorder = Node("VideoCaptureManager", r).AddComponent<VideoCaptureManagerNatCoder>();
+            VideoCaptureManagerNatCorder recorder = Node("VideoCaptureManager", r).AddComponent<VideoCaptureManagerNatCorder>();
             GameObject ar = Node("ARConfig", r);
             ARConfig arConfig = ar.AddComponent<ARConfig>();
             arConfig.arManager = ar.AddComponent<ARManager>();

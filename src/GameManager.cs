@@ -21,7 +21,7 @@ public class GameManager : MonoBehaviour
 
     public NativeManager nativeManager;
 
-    public VideoCaptureManagerNatCoder videoCapManagerPro;
+    public VideoCaptureManagerNatCorder videoCapManagerPro;
 
     public EffectManager effectManager;
 
@@ -147,7 +147,7 @@ public class GameManager : MonoBehaviour
         TBOrbit.autoRotateEndHandler = AutoRotateEndCallback;
         NativeManager.loadModelHandler = OnLoadModelCallback;
         PolyDataModel.finishPlaceHandler = FinishPlaceCallback;
-        VideoCaptureManagerNatCoder.videoCaptureCompleteHandler = VideoCaptureCompleteCallback;
+        VideoCaptureManagerNatCorder.videoCaptureCompleteHandler = VideoCaptureCompleteCallback;
         MovePolygon.cam = uiCamera;
 
         if (debugMode)
@@ -378,7 +378,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            BeginRecordVideo(VideoCaptureManagerNatCoder.RecordVideoType.ShareSave);
+            BeginRecordVideo(VideoCaptureManagerNatCorder.RecordVideoType.ShareSave);
         }
     }
 
@@ -399,7 +399,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            BeginRecordVideo(VideoCaptureManagerNatCoder.RecordVideoType.ShareIns);
+            BeginRecordVideo(VideoCaptureManagerNatCorder.RecordVideoType.ShareIns);
         }
     }
 
@@ -420,7 +420,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            BeginRecordVideo(VideoCaptureManagerNatCoder.RecordVideoType.ShareMore);
+            BeginRecordVideo(VideoCaptureManagerNatCorder.RecordVideoType.ShareMore);
         }
     }
 
@@ -505,7 +505,7 @@ public class GameManager : MonoBehaviour
 
     public void OnClickLaterToGo()
     {
-        BeginRecordVideo(VideoCaptureManagerNatCoder.RecordVideoType.Normal);
+        BeginRecordVideo(VideoCaptureManagerNatCorder.RecordVideoType.Normal);
     }
 
 
@@ -1106,21 +1106,21 @@ public class GameManager : MonoBehaviour
         isRecordVideoConplate = true;
         switch (videoCapManagerPro.recordVideoType)
         {
-            case VideoCaptureManagerNatCoder.RecordVideoType.Normal:
+            case VideoCaptureManagerNatCorder.RecordVideoType.Normal:
                 break;
-            case VideoCaptureManagerNatCoder.RecordVideoType.ShareSave:
+            case VideoCaptureManagerNatCorder.RecordVideoType.ShareSave:
                 // The type is reset to Normal before re-entering the share handler. With
                 // isRecordVideoConplate now true, the handler takes the existing-file branch and
                 // does not record again.
-                videoCapManagerPro.recordVideoType = VideoCaptureManagerNatCoder.RecordVideoType.Normal;
+                videoCapManagerPro.recordVideoType = VideoCaptureManagerNatCorder.RecordVideoType.Normal;
                 OnClickShare_Save();
                 break;
-            case VideoCaptureManagerNatCoder.RecordVideoType.ShareIns:
-                videoCapManagerPro.recordVideoType = VideoCaptureManagerNatCoder.RecordVideoType.Normal;
+            case VideoCaptureManagerNatCorder.RecordVideoType.ShareIns:
+                videoCapManagerPro.recordVideoType = VideoCaptureManagerNatCorder.RecordVideoType.Normal;
                 OnClickShare_Social();
                 break;
-            case VideoCaptureManagerNatCoder.RecordVideoType.ShareMore:
-                videoCapManagerPro.recordVideoType = VideoCaptureManagerNatCoder.RecordVideoType.Normal;
+            case VideoCaptureManagerNatCorder.RecordVideoType.ShareMore:
+                videoCapManagerPro.recordVideoType = VideoCaptureManagerNatCorder.RecordVideoType.Normal;
                 OnClickShare_More();
                 break;
             default:
@@ -1271,7 +1271,7 @@ public class GameManager : MonoBehaviour
     /// isRecordVideoConplate is cleared so share buttons start a new recording until
     /// VideoCaptureCompleteCallback fires.
     /// </summary>
-    void BeginRecordVideo(VideoCaptureManagerNatCoder.RecordVideoType recordVideoType = VideoCaptureManagerNatCoder.RecordVideoType.Normal)
+    void BeginRecordVideo(VideoCaptureManagerNatCorder.RecordVideoType recordVideoType = VideoCaptureManagerNatCorder.RecordVideoType.Normal)
     {
         isRecordVideoConplate = false;
 
@@ -1387,7 +1387,7 @@ public class GameManager : MonoBehaviour
         // finish 
         if (progress >= 1.0f)
         {
-            BeginRecordVideo(VideoCaptureManagerNatCoder.RecordVideoType.Normal);
+            BeginRecordVideo(VideoCaptureManagerNatCorder.RecordVideoType.Normal);
             uiManager.goldBoxEffect.gameObject.SetActive(false);
             Analytics.LogFacebookFirebaseEvent("Funnel_Library2Share", null);
             isFinishPlace = true;

@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using UnityEngine;
 
-public class VideoCaptureManagerNatCoder : MonoBehaviour
+public class VideoCaptureManagerNatCorder : MonoBehaviour
 {
     public enum RecordVideoType
     {
