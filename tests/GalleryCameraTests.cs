@@ -4,7 +4,7 @@ using Xunit;
 public class GalleryCameraTests
 {
     [Fact]
-    public void Job09_BackSavesFacesAndReopenRestoresThem()
+    public void BackSavesFacesAndReopenRestoresThem()
     {
         var game = HostRun.Open();
         game.Place(1);
@@ -23,7 +23,7 @@ public class GalleryCameraTests
     }
 
     [Fact]
-    public void Job09_HomeOnShareScreenSavesProgress()
+    public void HomeOnShareScreenSavesProgress()
     {
         var game = HostRun.Open();
         Assert.Contains("button NextBtn", game.Complete());
@@ -36,7 +36,7 @@ public class GalleryCameraTests
     // Saved faces in placement order, first entry not 0: reopening offers the block after the
     // painted ones.
     [Fact]
-    public void Job09_SavedFacesOfferTheRightBlock()
+    public void SavedFacesOfferTheRightBlock()
     {
         var game = HostRun.Open();
         game.Place(2);
@@ -56,7 +56,7 @@ public class GalleryCameraTests
     }
 
     [Fact]
-    public void Job09_BackRefusedWhileAPieceIsHeld()
+    public void BackRefusedWhileAPieceIsHeld()
     {
         var game = HostRun.Open();
         var piece = HostRun.At(game.Screen(), "piece 1");
@@ -68,7 +68,7 @@ public class GalleryCameraTests
     }
 
     [Fact]
-    public void Job10_NextOpensTheModelWithNoProgress()
+    public void NextOpensTheModelWithNoProgress()
     {
         var game = HostRun.Open();
         Assert.Contains("button NextBtn", game.Complete());
@@ -89,7 +89,7 @@ public class GalleryCameraTests
     }
 
     [Fact]
-    public void Job11_OrbitZoomTapAndResetCamera()
+    public void OrbitZoomTapAndResetCamera()
     {
         var game = HostRun.Open();
         string start = game.Screen();

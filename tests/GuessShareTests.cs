@@ -14,7 +14,7 @@ public class GuessShareTests
     }
 
     [Fact]
-    public void Job06_GuessButtonFromThirtyPercentRightWordFillsTheRest()
+    public void GuessButtonFromThirtyPercentRightWordFillsTheRest()
     {
         var game = HostRun.Open();
         Assert.DoesNotContain("GuessBtn", game.Screen());
@@ -92,7 +92,7 @@ public class GuessShareTests
     }
 
     [Fact]
-    public void Job07_CompletedModelShowsShareScreenAndSaves100()
+    public void CompletedModelShowsShareScreenAndSaves100()
     {
         var game = HostRun.Open();
         game.Send("click BombBtn;wait 4;click BombBtn;wait 2");
@@ -105,7 +105,7 @@ public class GuessShareTests
     }
 
     [Fact]
-    public void Job08_ShareRecordsThenSavesOrSharesAndReplays()
+    public void ShareRecordsThenSavesOrSharesAndReplays()
     {
         var game = HostRun.Open();
         game.Send("click BombBtn;wait 4;click BombBtn;wait 8;click SaveBtn;wait 1");

@@ -15,7 +15,7 @@ public class MiscTests
     }
 
     [Fact]
-    public void Job20_CopyPutsTheHashtagsOnTheClipboard()
+    public void CopyPutsTheHashtagsOnTheClipboard()
     {
         var game = HostRun.Open();
         string screen = game.Complete();
@@ -27,7 +27,7 @@ public class MiscTests
     }
 
     [Fact]
-    public void Job21_PauseSavesFacesResumeShowsInterstitialUnlessBackFromSharing()
+    public void PauseSavesFacesResumeShowsInterstitialUnlessBackFromSharing()
     {
         var game = HostRun.Open();
         game.Send("click BombBtn;wait 5");
@@ -49,7 +49,7 @@ public class MiscTests
     }
 
     [Fact]
-    public void Job22_DebugButtonOpensTheFirstModel()
+    public void DebugButtonOpensTheFirstModel()
     {
         var plain = new HostRun();
         plain.Send("wait 3");
@@ -68,7 +68,7 @@ public class MiscTests
     }
 
     [Fact]
-    public void Job23_TextsComeFromTheLocalizationTable()
+    public void TextsComeFromTheLocalizationTable()
     {
         var game = HostRun.Open();
         Assert.Contains("text TagText: Tag your video with #lowpoly and share your art!", game.Complete());
@@ -82,7 +82,7 @@ public class MiscTests
     }
 
     [Fact]
-    public void Job24_NoARButtonWithoutAR()
+    public void NoARButtonWithoutAR()
     {
         var game = HostRun.Open();
         string screen = game.Screen();
@@ -95,7 +95,7 @@ public class MiscTests
     }
 
     [Fact]
-    public void Job25_JsonHelperWrapsArraysBothWays()
+    public void JsonHelperWrapsArraysBothWays()
     {
         var items = new[] { new ItemInfo { id = 3, name = "id00000013", modelType = "0", progress = 0.5f } };
         string json = JsonHelper.ToJson(items);
@@ -133,7 +133,7 @@ public class MiscTests
         }
 
         [Fact]
-        public void Job23_CanvasLogoAndBackgroundFitTheScreen()
+        public void CanvasLogoAndBackgroundFitTheScreen()
         {
             EngineScene.Fresh();
             var root = new GameObject("Root");
@@ -159,7 +159,7 @@ public class MiscTests
         }
 
         [Fact]
-        public void Job25_GPGameHelperPhoneFoldersAndImages()
+        public void GPGameHelperPhoneFoldersAndImages()
         {
             EngineScene.Fresh();
             Assert.True(GPGameHelper.IsPhone());
@@ -183,7 +183,7 @@ public class MiscTests
         }
 
         [Fact]
-        public void Job25_CExtensionTextsAndTimerSchedule()
+        public void CExtensionTextsAndTimerSchedule()
         {
             EngineScene.Fresh();
             var go = new GameObject("Label");

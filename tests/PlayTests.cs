@@ -3,7 +3,7 @@ using Xunit;
 public class PlayTests
 {
     [Fact]
-    public void Job03_PlacedPieceSettlesAWrongDropGoesBack()
+    public void PlacedPieceSettlesAWrongDropGoesBack()
     {
         var game = HostRun.Open();
         string screen = game.Screen();
@@ -24,7 +24,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job04_LastPieceOfBlockOffersTheNextTen()
+    public void LastPieceOfBlockOffersTheNextTen()
     {
         var game = HostRun.Open();
         for (int i = 1; i <= 10; i++)
@@ -44,7 +44,7 @@ public class PlayTests
 
     // The 80th piece gives a bomb; with bombs left the bomb costs one and no gold.
     [Fact]
-    public void Job05_BombPlacesTheBlock()
+    public void BombPlacesTheBlock()
     {
         var game = HostRun.Open(HostRun.TutorialsDone + ",\"power_slot\":79");
         game.Place(1);

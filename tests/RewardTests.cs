@@ -11,7 +11,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void Job12_RewardGoldAfter180sTappedOrLeftToTheGoldBox()
+    public void RewardGoldAfter180sTappedOrLeftToTheGoldBox()
     {
         var game = HostRun.Open();
         game.Send("wait 174");
@@ -37,7 +37,7 @@ public class RewardTests
     // player low with more than a low interval counted: the offer comes at once. Paid 60 s in,
     // leaving enough gold, the offer still comes at 180 s.
     [Fact]
-    public void Job12_IntervalWhenLowWhenLowAfterAFullIntervalAndAfterAGoldChange()
+    public void IntervalWhenLowWhenLowAfterAFullIntervalAndAfterAGoldChange()
     {
         var low = HostRun.Open(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":100");
         var late = HostRun.Open(HostRun.TutorialsDone + ",\"bombNumber\":0,\"GoldNumber\":400");
@@ -62,7 +62,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void Job13_RewardGuessOpensTheGuessPanelWithoutCharge()
+    public void RewardGuessOpensTheGuessPanelWithoutCharge()
     {
         var game = HostRun.Open(HostRun.TutorialsDone + ",\"GuessNumber\":0,\"GoldNumber\":200", item: "Item_2");
         game.Send("click BombBtn;wait 4");
@@ -82,7 +82,7 @@ public class RewardTests
 
     // Closed at once, the box leaves the pieces draggable. The ad's 8 s fallback ends with the ad.
     [Fact]
-    public void Job14_GoldBoxEmptiedByTwoAdsIntoTheBalance()
+    public void GoldBoxEmptiedByTwoAdsIntoTheBalance()
     {
         var game = HostRun.Open(HostRun.TutorialsDone + ",\"GoldNumberOfPool\":300", Day(DateTime.Now));
         game.Send("click GoldBoxBtn;click GoldBoxCloseBtn;wait 1");
@@ -106,7 +106,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void Job19_OfferCountsDownFrom48HoursAndHidesAtTheEnd()
+    public void OfferCountsDownFrom48HoursAndHidesAtTheEnd()
     {
         var game = HostRun.Open();
         string start = DateTime.Now.AddSeconds(20 - 48 * 3600).ToString("o");
@@ -140,7 +140,7 @@ public class RewardTests
         }
 
         [Fact]
-        public void Job14_GoldCoinsBoxAdsNeededCapAndNewDay()
+        public void GoldCoinsBoxAdsNeededCapAndNewDay()
         {
             EngineScene.Fresh();
             var box = Make<GoldCoinsBox>();
@@ -192,7 +192,7 @@ public class RewardTests
         // The first offer's countdown: 48 hours less the time since the saved CountTime, at least 0;
         // at 0 the offer button hides.
         [Fact]
-        public void Job19_TimerCountRemainingTimeFromSavedStart()
+        public void TimerCountRemainingTimeFromSavedStart()
         {
             EngineScene.Fresh();
             var button = new GameObject("OnePurchaseBtn");

@@ -4,7 +4,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void Job01_SplashThenGalleryWithOneItemPerModel()
+    public void SplashThenGalleryWithOneItemPerModel()
     {
         var game = new HostRun();
         game.Send("wait 1");
@@ -19,7 +19,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job02_OpenModelOffersTenPiecesAndShowsTheirNumbers()
+    public void OpenModelOffersTenPiecesAndShowsTheirNumbers()
     {
         var game = HostRun.Open();
         string screen = game.Screen();

@@ -6,7 +6,7 @@ using Xunit;
 public class TutorialSettingsTests
 {
     [Fact]
-    public void Job15_ShopAndSettings()
+    public void ShopAndSettings()
     {
         var game = new HostRun();
         game.Send("wait 3;click SettingBtn;wait 1;click RemoveAdBtn;wait 0.5");
@@ -32,7 +32,7 @@ public class TutorialSettingsTests
     }
 
     [Fact]
-    public void Job16_Tutorial1()
+    public void Tutorial1()
     {
         var game = new HostRun("");
         game.Send("wait 3");
@@ -66,7 +66,7 @@ public class TutorialSettingsTests
     }
 
     [Fact]
-    public void Job17_Tutorial2()
+    public void Tutorial2()
     {
         var game = HostRun.Open("\"Tutorial1HasConplate\":1");
         for (int i = 1; i <= 5; i++)
@@ -97,7 +97,7 @@ public class TutorialSettingsTests
     }
 
     [Fact]
-    public void Job18_RemoteBombPower()
+    public void RemoteBombPower()
     {
         var game = HostRun.Open(remote: "{\"An_Bombpower\":2}");
         game.Place(1);
