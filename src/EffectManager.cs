@@ -125,8 +125,8 @@ public class EffectManager : MonoBehaviour
     public void PlayPolygonEffect()
     {
         var count = dataModel.totalFaceCount;
-        float firstDelay = 0.0f;
-        float totalTime = 2.0f;
+        float faceDelay = 0.0f;
+        float moveTime = 2.0f;
         // Middle faces share this gap. With 28 faces it is 0.2 s.
         float deltaDelay = 4.0f / (count - 8);
 
@@ -144,8 +144,8 @@ public class EffectManager : MonoBehaviour
 
             Hashtable hash = iTween.Hash(
                 "position", center,
-                "delay", firstDelay,
-                "time", totalTime,
+                "delay", faceDelay,
+                "time", moveTime,
                 "easetype", iTween.EaseType.easeOutCubic,
                 "onstarttarget", gameObject,
                 "onstart", "OnStartCallback",
@@ -165,8 +165,8 @@ public class EffectManager : MonoBehaviour
 
             Hashtable hash02 = iTween.Hash(
                 "position", center,
-                "delay", firstDelay,
-                "time", totalTime,
+                "delay", faceDelay,
+                "time", moveTime,
                 "easetype", iTween.EaseType.easeOutCubic,
                 "onstarttarget", gameObject,
                 "onstart", "OnStartCallback",
@@ -188,15 +188,15 @@ public class EffectManager : MonoBehaviour
             // shrinks as faceId grows: with 28 faces, face 5 adds 0.2 * 23 / 28, about 0.16 s.
             if (faceId < 5)
             {
-                firstDelay += 0.5f;
+                faceDelay += 0.5f;
             }
             else if (faceId > count - 4)
             {
-                firstDelay += 0.5f;
+                faceDelay += 0.5f;
             }
             else
             {
-                firstDelay += deltaDelay * (count - faceId) / count;
+                faceDelay += deltaDelay * (count - faceId) / count;
             }
         }
     }

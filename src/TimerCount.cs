@@ -95,7 +95,6 @@ public class TimerCount : MonoBehaviour
         if (remainingTime <= 0)
         {
             isRunning = false;
-            PlayerPrefs.GetInt("curShouldShowOneTimePurchaseIndex", 0);
             PlayerPrefs.SetInt("remainingTime", 1);
 
             if (UIEvent.instance.onePurchaseBtn.activeInHierarchy == true)

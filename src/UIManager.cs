@@ -653,7 +653,6 @@ public class UIManager : MonoBehaviour {
         });
 
         rewardGuess_Button.gameObject.SetActive(false);
-        rewardGuess_Button.gameObject.SetActive(false);
 
         nextTemolateBtn.GetComponent<CanvasGroup>().alpha = 0;
         nextCount = DataSourceMgr.Get.modeList.Count;
